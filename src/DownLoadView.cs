@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using VoidAR.Core.Networking;
 
 /// <summary>
 /// Download progress panel: shows the book cover, a status line, a radial fill for progress and a

@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using VoidAR.Core.Networking;
 
 /// <summary>
 /// Result panel: shows the last and new scores, counts up from the old score to the new one, then

@@ -6,8 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using SimpleFrame;
-using VoidAR.Core.Networking;
 
 /// <summary>
 /// One row in the dubbing-works list: fills in from DubbingInfoList, slides when edit mode changes

@@ -1,6 +1,7 @@
 using System;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using BookReader;
 
 /// <summary>
 /// 游戏中的全局参数
@@ -75,6 +76,7 @@ struct GlobalVars
     /// </summary>
     public static readonly string VERSION_CODE = "223";                                  //APP版本号 
     public static readonly string APP_VERSION = "2.2.3";                                       //APP版本名称 
+    public const int NUM_SIXTY = 60;                                                     //一分钟的秒数
     public static int BookLayer = 0;                                                     //页面相对于绘本的层级 
     public static bool CameraIsShow = true;                                              //摄像机是否开启 
     /// <summary>

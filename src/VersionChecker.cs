@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using BookReader;
-using BookReader.GameCore.HttpService;
-using BookReader.TipModel;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;

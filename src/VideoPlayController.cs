@@ -2,7 +2,6 @@ using BookReader;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using VoidAR;
 
 public class VideoPlayController : MonoBehaviour
 {

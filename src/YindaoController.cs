@@ -1,4 +1,3 @@
-using BookReader.UI;
 using UnityEngine;
 
 public class YindaoController : MonoBehaviour
