@@ -220,6 +220,9 @@ namespace UnityEngine
 
         static bool inFrame;
 
+        /// <summary>Raised every frame right after the Update messages; drives the DOTween stand-in's tweens.</summary>
+        internal static event Action FrameUpdated;
+
         /// <summary>Runs one frame: game time moves by FrameStep.</summary>
         public static void Frame()
         {
@@ -235,6 +238,7 @@ namespace UnityEngine
                     if (i.target) Message(i.target, i.method);
                 }
                 ForLive("Update");
+                FrameUpdated?.Invoke();
                 Coroutines.Step(false);
                 ForLive("LateUpdate");
                 Coroutines.Step(true);
