@@ -76,6 +76,7 @@ public class PanelManager : Singleton<PanelManager>
             if (view != null)
             {
                 panel.AddComponent(view);
+                SceneBuilder.BuildPanel(panel);
             }
             panels[panelId] = panel;
         }

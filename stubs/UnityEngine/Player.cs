@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -308,28 +307,28 @@ namespace UnityEngine
 
         /// <summary>
         /// Starts the player on a scene: a fresh engine (no objects, time 0), the
-        /// [RuntimeInitializeOnLoadMethod] methods of the caller's assemblies, then the scene.
+        /// [RuntimeInitializeOnLoadMethod] methods of the program's scripts (the assemblies beside it
+        /// that use the engine), then the scene.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Start(string scene)
         {
             Reset();
-            var assemblies = new List<Assembly>();
-            foreach (Assembly a in new[] { Assembly.GetCallingAssembly(), Assembly.GetEntryAssembly() })
+            Assembly engine = typeof(Player).Assembly;
+            foreach (string file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
             {
-                if (a == null) continue;
-                assemblies.Add(a);
-                foreach (AssemblyName n in a.GetReferencedAssemblies())
-                    try { assemblies.Add(Assembly.Load(n)); } catch (Exception) { }
-            }
-            foreach (Assembly a in assemblies.Distinct())
-            {
+                Assembly a;
+                try { a = Assembly.Load(AssemblyName.GetAssemblyName(file)); } catch (Exception) { continue; }
+                if (!a.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
                 Type[] types;
                 try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
                 foreach (Type t in types)
-                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                        if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() != null && m.GetParameters().Length == 0)
-                            m.Invoke(null, null);
+                {
+                    MethodInfo[] methods;
+                    try { methods = t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false)).ToArray(); }
+                    catch (Exception) { continue; }
+                    foreach (MethodInfo m in methods)
+                        if (m.GetParameters().Length == 0) m.Invoke(null, null);
+                }
             }
             LoadSceneNow(scene);
         }

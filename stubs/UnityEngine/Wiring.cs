@@ -24,7 +24,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f)
         {
-            return (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized;
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute));
         }
 
         static bool EngineComponent(Type t)

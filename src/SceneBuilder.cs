@@ -1,0 +1,206 @@
+using System.Reflection;
+using SuperScrollView;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// 场景搭建：场景文件里的物体在这里创建——画布、各界面及其脚本、界面之间的引用、列表模板和场景里的管理器。
+/// 物体先以未激活状态创建并连好引用，再激活，Awake和Start看到的是连好的场景。
+/// </summary>
+public static class SceneBuilder
+{
+    [RuntimeInitializeOnLoadMethod]
+    static void Init()
+    {
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        GameObject canvas = new GameObject("Canvas");
+        canvas.SetActive(false);
+        canvas.AddComponent<Canvas>();
+        canvas.AddComponent<CanvasScaler>();
+        if (scene.name == "UIDemo")
+        {
+            BuildUIDemo(canvas);
+        }
+        else if (scene.name == GlobalVars.START_SCENE)
+        {
+            BuildStart(canvas);
+        }
+        else if (scene.name == GlobalVars.TextRead_SCENE)
+        {
+            BuildTextRead(canvas);
+        }
+        else if (scene.name == GlobalVars.BATTLE_SCENE || scene.name == GlobalVars.MAP_SCENE)
+        {
+            // 地图完成特效（MapView按路径EffectCamera/Effect查找）
+            new GameObject("EffectCamera").transform.Find("Effect").gameObject.SetActive(false);
+            if (scene.name == GlobalVars.BATTLE_SCENE)
+            {
+                canvas.AddComponent<BattleView>();
+            }
+        }
+        canvas.SetActive(true);
+    }
+
+    /// <summary>
+    /// 绘本的起始场景：启动界面、版本检查与常驻的计时管理（面板由PanelManager打开）
+    /// </summary>
+    static void BuildStart(GameObject canvas)
+    {
+        canvas.AddComponent<StartView>();
+        VersionChecker checker = canvas.AddComponent<VersionChecker>();
+        checker.versionView = canvas.transform.Find("VersionUpdate").gameObject.AddComponent<VersionUpdateView>();
+        checker.versionView.gameObject.SetActive(false);
+        if (Object.FindObjectOfType<TimerObjManager>() == null)
+        {
+            new GameObject("TimerObjManager").AddComponent<TimerObjManager>();
+        }
+    }
+
+    /// <summary>
+    /// 文字读绘本：TextReadController与其子界面UI_TextRead，网格的行模板挂TextReadItemInfo
+    /// </summary>
+    static void BuildTextRead(GameObject canvas)
+    {
+        canvas.AddComponent<TextReadController>();
+        GameObject view = canvas.transform.Find("UI_TextRead").gameObject;
+        view.AddComponent<TextReadView>();
+        view.transform.Find("Grid").gameObject.AddComponent<UILoopGrid>();
+        view.transform.Find("Grid/Item").gameObject.AddComponent<TextReadItemInfo>();
+    }
+
+    /// <summary>
+    /// 配音应用：UIDemo_Manager与各界面
+    /// </summary>
+    static void BuildUIDemo(GameObject canvas)
+    {
+        new GameObject("DubbingAudioManager").AddComponent<DubbingAudioManager>();
+        UIDemo_Manager manager = canvas.AddComponent<UIDemo_Manager>();
+        foreach (Button tab in new[] { manager.voice, manager.works, manager.face })
+        {
+            tab.transform.SetParent(manager.MenuUI.transform, false);
+        }
+
+        UIDemo_Register register = manager.Register.AddComponent<UIDemo_Register>();
+        manager.UIDemoRegister = register;
+        Point(register, "SelectUI", manager.SelectUI);
+        register.HeadIcon = register.transform.Find("HeadIcon").GetComponent<CircleImage>();
+        Move(register.SchoolContent, register.SchoolUI);
+        Move(register.CityContent, register.CityUI);
+        Move(register.PromptDesc, register.PromptBG.gameObject);
+        Move(register.PicBtn, register.SelectBG);
+        Move(register.CamBtn, register.SelectBG);
+        Hide(register.TextPrefab, register.SchoolUI, register.CityUI, register.PromptBG.gameObject, register.SelectBG, register.ClickBG.gameObject);
+
+        UIDemo_SelectLevel select = manager.SelectUI.AddComponent<UIDemo_SelectLevel>();
+        select.manager = manager;
+        Slots<UIDemo_LevelItem>(select.Level1, 3, true);
+        Slots<UIDemo_LevelItem>(select.Level2, 3, true);
+
+        UIDemo_Start start = manager.StartUI.AddComponent<UIDemo_Start>();
+        Point(start, "LevelUI", manager.SelectUI);
+        Point(start, "MenuUI", manager.MenuUI);
+        Slots<UIDemo_StartItem>(start.contentObj, 6, false);
+
+        Hide(manager.Register, manager.SelectUI, manager.MenuUI, manager.StartUI, manager.PlayVideoUI, manager.DubbingListUI);
+    }
+
+    /// <summary>
+    /// 面板预制体里的内容（列表、子界面），PanelManager在面板激活前调用
+    /// </summary>
+    public static void BuildPanel(GameObject panel)
+    {
+        if (panel.GetComponent<FamilyTotalRankView>() != null)
+        {
+            List<TotalRankPullToMore, TotalRankItem>(panel);
+        }
+        else if (panel.GetComponent<EnglishAchievementView>() != null)
+        {
+            List<AchievementPullToMore, EnglishAchievementItem>(panel);
+        }
+        else if (panel.GetComponent<FamilyMsgView>() != null)
+        {
+            List<MsgPullToMore, FamilyMsgItem>(panel);
+        }
+        else if (panel.GetComponent<FamilyBuyRecordView>() != null)
+        {
+            List<BuyRecordPullToMore, BuyRecordItem>(panel);
+        }
+        else if (panel.GetComponent<DubbingListView>() != null)
+        {
+            List<DubbingPullToMore, DubbingItemInfo>(panel);
+        }
+        else if (panel.GetComponent<TaskView>() != null)
+        {
+            panel.transform.Find("VideoGuildeObj").gameObject.AddComponent<VideoGuideView>();
+        }
+        else if (panel.GetComponent<MapView>() != null)
+        {
+            panel.transform.Find("SpineObj/SpinePlayer").gameObject.AddComponent<SpineTool>();
+        }
+    }
+
+    /// <summary>
+    /// 下拉加载列表：ScrollView_TopToBottom上的LoopListView2与加载脚本（有数据后才启用），
+    /// 提示条模板ItemPrefab0、条目模板ItemPrefab1，以及数据源DataSourceMgr
+    /// </summary>
+    static void List<TPull, TItem>(GameObject owner) where TPull : Behaviour where TItem : Component
+    {
+        GameObject scroll = owner.transform.Find("ScrollView_TopToBottom").gameObject;
+        scroll.AddComponent<LoopListView2>();
+        scroll.AddComponent<TPull>().enabled = false;
+        scroll.transform.Find("ItemPrefab0").gameObject.AddComponent<ListItem0>();
+        scroll.transform.Find("ItemPrefab1").gameObject.AddComponent<TItem>();
+        owner.transform.Find("DataSourceMgr").gameObject.AddComponent<DataSourceMgr>();
+    }
+
+    /// <summary>
+    /// 列表的预设格子：count个挂着T的子物体
+    /// </summary>
+    static void Slots<T>(GameObject parent, int count, bool active) where T : Component
+    {
+        for (int i = 0; i < count; i++)
+        {
+            GameObject slot = parent.transform.Find("Item" + i).gameObject;
+            slot.AddComponent<T>();
+            slot.SetActive(active);
+        }
+    }
+
+    /// <summary>
+    /// 字段指向场景里的另一个物体（去掉按字段名新建的子物体）
+    /// </summary>
+    static void Point(Component owner, string field, Object target)
+    {
+        FieldInfo info = owner.GetType().GetField(field);
+        Object created = info.GetValue(owner) as Object;
+        info.SetValue(owner, target);
+        GameObject createdObj = created is Component ? ((Component)created).gameObject : created as GameObject;
+        if (createdObj != null && createdObj != (target is Component ? ((Component)target).gameObject : target as GameObject))
+        {
+            Object.DestroyImmediate(createdObj);
+        }
+    }
+
+    static void Move(Component child, GameObject parent)
+    {
+        child.transform.SetParent(parent.transform, false);
+    }
+
+    static void Move(GameObject child, GameObject parent)
+    {
+        child.transform.SetParent(parent.transform, false);
+    }
+
+    static void Hide(params GameObject[] objs)
+    {
+        foreach (GameObject obj in objs)
+        {
+            obj.SetActive(false);
+        }
+    }
+}
