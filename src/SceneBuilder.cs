@@ -137,6 +137,19 @@ public static class SceneBuilder
         else if (panel.GetComponent<TaskView>() != null)
         {
             panel.transform.Find("VideoGuildeObj").gameObject.AddComponent<VideoGuideView>();
+            // 新手任务进度条的5格，每格的open是完成标记
+            for (int i = 1; i <= 5; i++)
+            {
+                panel.transform.Find("ProcessBox/Step" + i + "/open");
+            }
+        }
+        else if (panel.GetComponent<HealthyTimeView>() != null)
+        {
+            // 数字键0~9：按钮的序号就是它的数字
+            for (int i = 0; i < 10; i++)
+            {
+                panel.transform.Find("NumObj/Num" + i);
+            }
         }
         else if (panel.GetComponent<MapView>() != null)
         {
