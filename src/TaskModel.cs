@@ -173,6 +173,8 @@ public class TaskModel : Singleton<TaskModel>
             //Status 1 2 表示任务已经完成  3 4表示任务未完成   获取现在的任务加1是下一个任务但服务器已经自动解锁
             if (JO["info"]["status"].Value<int>() == 1)
             {
+                // Setting 1 lets the next GetTask fetch the task the server has already unlocked.
+                CurTaskState = 1;
                 if (Singleton<TaskModel>.Instance.CurTaskType == "new")
                 {
                     // For beginner tasks the panel opens first so GetCompentForID finds the
@@ -200,8 +202,6 @@ public class TaskModel : Singleton<TaskModel>
                 {
                     mMainView.UpdateUserInfo();
                 }
-                // Setting 1 lets the next GetTask fetch the task the server has already unlocked.
-                CurTaskState = 1;
             }
             else if (JO["info"]["status"].Value<int>() == 2)
             {
