@@ -96,7 +96,8 @@ namespace UnityEngine
         float startedAt, pausedAt = -1;
         bool playing;
 
-        public AudioClip clip { get; set; }
+        AudioClip current;
+        public AudioClip clip { get { return current; } set { if (value != current) { playing = false; pausedAt = -1; } current = value; } }
         public bool loop { get; set; }
         public float volume { get; set; } = 1;
         public bool mute { get; set; }
@@ -114,8 +115,10 @@ namespace UnityEngine
             set { startedAt = (pausedAt >= 0 ? pausedAt : Time.time) - value; }
         }
 
+        /// <summary>Starts the clip from its beginning; on a paused source it resumes, as Unity's Play does.</summary>
         public void Play()
         {
+            if (playing && pausedAt >= 0) { UnPause(); Debug.Log("AudioSource: resume " + (clip != null ? clip.name : "(no clip)")); return; }
             playing = true;
             pausedAt = -1;
             startedAt = Time.time;

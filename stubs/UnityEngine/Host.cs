@@ -118,7 +118,7 @@ namespace UnityEngine
             for (int n = 1; n <= segments.Count && type == null; n++)
             {
                 if (segments[n - 1].args != null) break;
-                type = ResolveType(string.Join(".", segments.Take(n).Select(s => s.name)));
+                type = ResolveType(string.Join(".", segments.Take(n).Select(s => s.generics == null ? s.name : s.name + "<" + s.generics + ">")));
                 if (type != null) i = n;
             }
             if (type == null) throw new ArgumentException("no type in " + expression);

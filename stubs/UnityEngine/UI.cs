@@ -23,7 +23,8 @@ namespace UnityEngine.UI
         public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type { get; set; }
         public bool preserveAspect { get; set; }
-        public float fillAmount { get; set; } = 1f;
+        float fill = 1f;
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 
         public override void SetNativeSize()
         {
@@ -155,5 +156,8 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
+
+        /// <summary>A root (screen-space) canvas is as large as the screen.</summary>
+        void Awake() { if (transform.parent == null) ((RectTransform)transform).sizeDelta = new Vector2(Screen.width, Screen.height); }
     }
 }
