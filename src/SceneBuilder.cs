@@ -71,6 +71,7 @@ public static class SceneBuilder
         view.AddComponent<TextReadView>();
         view.transform.Find("Grid").gameObject.AddComponent<UILoopGrid>();
         view.transform.Find("Grid/Item").gameObject.AddComponent<TextReadItemInfo>();
+        view.transform.Find("Grid/Item/StopBtn").gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -141,6 +142,14 @@ public static class SceneBuilder
         else if (panel.GetComponent<MapView>() != null)
         {
             panel.transform.Find("SpineObj/SpinePlayer").gameObject.AddComponent<SpineTool>();
+            Point(panel.GetComponent<MapView>(), "NewImage", panel.transform.Find("NewIcon").GetComponent<RectTransform>());
+        }
+        else if (panel.GetComponent<NoPassBoxView>() != null)
+        {
+            // 横向网格里预置的宝箱格子
+            GameObject grid = panel.transform.Find("Grid").gameObject;
+            grid.AddComponent<GridLayoutGroup>();
+            Slots<Image>(grid, 4, false);
         }
     }
 
