@@ -120,10 +120,14 @@ public class TextReadItemInfo : UILoopGridItem
         PlayBtn.gameObject.SetActive(true);
         StopBtn.gameObject.SetActive(false);
         duration = 0;
+        IsPause = false;
     }
 
     void OnClickPlay()
     {
+        // PlayAudioDeal resets every row; a paused row gets its bar and time left back below.
+        float fill = ProcessIcon.fillAmount, left = duration;
+        bool pause = IsPause;
         View.IsOrderPlaying = false;
         View.PlayAudioDeal();
         IsRecord = true;
@@ -131,8 +135,10 @@ public class TextReadItemInfo : UILoopGridItem
         PlayBtn.gameObject.SetActive(false);
         StopBtn.gameObject.SetActive(true);
 
-        if (IsPause)
+        if (pause)
         {
+            ProcessIcon.fillAmount = fill;
+            duration = left;
             startTime = Time.realtimeSinceStartup;
             IsPause = false;
             SingletonMonoBehaviour<AudioManager>.Instance.ContinuPlayAudio();
@@ -154,6 +160,9 @@ public class TextReadItemInfo : UILoopGridItem
         StateInit();
         if (Index == index)
         {
+            // Timed like a tapped row, so a pause keeps the time left.
+            startTime = Time.realtimeSinceStartup;
+            duration = ScoendTime;
             IsRecord = true;
             PlayBtn.gameObject.SetActive(false);
             StopBtn.gameObject.SetActive(true);
@@ -164,6 +173,7 @@ public class TextReadItemInfo : UILoopGridItem
     {
         IsRecord = false;
         IsPause = true;
+        View.IsOrderPlaying = false;
         // Keeps the time left: a 30 s clip paused after 12 s leaves duration 18, timed again from
         // startTime on resume.
         duration = duration - ElapsedTime;

@@ -137,7 +137,7 @@ public class TextReadView : MonoBehaviour
             AudioIndex = 0;
             IsOrderPlaying = false;
             duration = 0;
-            PlayState();
+            PlayAudioDeal();
             DebugLogManager.DebugInfo("全部播放完成！");
         }
 	}
