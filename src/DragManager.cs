@@ -65,6 +65,7 @@ public class DragManager : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
     /// </summary>
     public void OnEndDrag(PointerEventData eventData)
     {
+        if (!isCanDrug) return;
         // Dropping within dragCard.dis of the target counts as a hit; any farther and the card
         // snaps back to (x, y).
         float dis= Vector3.Distance(rect.localPosition,endPos);
@@ -76,8 +77,8 @@ public class DragManager : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
         else
         {
             rect.anchoredPosition3D = new Vector3(dragCard.endX, dragCard.endY, 0);
-            // A placed card stays locked. OnDrag and OnPointerDown then ignore it until Init runs
-            // again.
+            // A placed card stays locked. OnDrag, OnEndDrag and OnPointerDown then ignore it until
+            // Init runs again.
             isCanDrug = false;
             (parentNode as DragCardGame).DragResult(true, dragCard.audio);
         }
