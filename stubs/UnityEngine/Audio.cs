@@ -96,7 +96,10 @@ namespace UnityEngine
         float startedAt, pausedAt = -1;
         bool playing;
 
-        public AudioClip clip { get; set; }
+        AudioClip current;
+
+        /// <summary>Another clip stops what was playing or paused.</summary>
+        public AudioClip clip { get { return current; } set { if (value != current) { playing = false; pausedAt = -1; } current = value; } }
         public bool loop { get; set; }
         public float volume { get; set; } = 1;
         public bool mute { get; set; }
@@ -114,11 +117,13 @@ namespace UnityEngine
             set { startedAt = (pausedAt >= 0 ? pausedAt : Time.time) - value; }
         }
 
+        /// <summary>On a paused source Play goes on from where it was paused, as UnPause does.</summary>
         public void Play()
         {
+            if (playing && pausedAt >= 0) startedAt += Time.time - pausedAt;
+            else startedAt = Time.time;
             playing = true;
             pausedAt = -1;
-            startedAt = Time.time;
             Debug.Log("AudioSource: play " + (clip != null ? clip.name : "(no clip)"));
         }
 

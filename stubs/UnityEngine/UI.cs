@@ -155,5 +155,8 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
+
+        /// <summary>A root canvas covers the screen (its CanvasScaler's reference size is the screen's).</summary>
+        void Awake() { if (transform.parent == null) ((RectTransform)transform).sizeDelta = new Vector2(Screen.width, Screen.height); }
     }
 }
