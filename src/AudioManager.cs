@@ -36,8 +36,6 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     /// <param name="callBack"></param>
     public void LocalAudioCallBack(string url, System.Action callBack = null)
     {
-        // The coroutine invokes this CallBack field, not its own argument, so a later call
-        // replaces the callback still pending from an earlier one.
         CallBack = callBack;
         StartCoroutine(LoadLocalAudio(url, callBack));
     }
@@ -88,8 +86,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         audioSource.clip = Resources.Load(url) as AudioClip;
         audioSource.Play();
         yield return new WaitForSeconds(AudioLengh());
-        if (CallBack != null)
-            CallBack();
+        if (callBack != null)
+            callBack();
         Resources.UnloadUnusedAssets();
     }
     /// <summary>
