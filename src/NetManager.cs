@@ -1560,7 +1560,7 @@ public class NetManager : SingletonMonoBehaviour<NetManager>
         headers.Add(GlobalVars.TokenParam, GlobalVars.AUTH_TOKEN);
         headers.Add(GlobalVars.LanuageParam, Localization.Instance.CurrentLanguage);
 
-        StartCoroutine(WWWManager.Instance.FastWWW(GlobalVars.PREDICTBOOKSTAR_URL, headers, form.data, callBack));
+        StartCoroutine(WWWManager.Instance.FastWWW(GlobalVars.SAVEBOOKSTAR_URL, headers, form.data, callBack));
     }
 
     /// <summary>
