@@ -138,6 +138,14 @@ public static class SceneBuilder
         {
             panel.transform.Find("VideoGuildeObj").gameObject.AddComponent<VideoGuideView>();
         }
+        else if (panel.GetComponent<BookZIPView>() != null)
+        {
+            // 预设的12个绘本格子，各有3个星星位（BookZIPItem在ShowUpdate时加上）
+            for (int i = 0; i < 36; i++)
+            {
+                panel.transform.Find("Scroll View/Viewport/Content/Item" + i / 3 + "/ShowStar/Star" + i % 3);
+            }
+        }
         else if (panel.GetComponent<MapView>() != null)
         {
             panel.transform.Find("SpineObj/SpinePlayer").gameObject.AddComponent<SpineTool>();
