@@ -103,9 +103,9 @@ public class BuyBookZIPModel : Singleton<BuyBookZIPModel>
 						else {
 							Singleton<UserDataManageModel>.Instance.Book_UserData20 ();
 							if (isList) {		// 此处弹窗不能换地方，当下载流程为列表进入时回调为空会报错，只能在此处关闭窗口
-								Singleton<PromptModel>.Instance.OpenPromptUI (PromptType.TwoBtnType, "续费提示", "您的会员已于@到期,\n使用@鹿币购买此资源包或续费.", "购买", LeftCall, true, "续费", RightCall, true);
+								Singleton<PromptModel>.Instance.OpenPromptUI (PromptType.TwoBtnType, "续费提示", "您的会员已于"+Singleton<UserDataManage>.Instance.GetDateTime(GlobalVars.UserDatas.VipExpired).ToString("yyyy-MM-dd")+"到期,\n使用"+Price+"鹿币购买此资源包或续费.", "购买", LeftCall, true, "续费", RightCall, true);
 							} else {
-								Singleton<PromptModel>.Instance.OpenPromptUI (PromptType.TwoBtnType, "续费提示", "您的会员已于@到期,\n使用@鹿币购买此资源包或续费.", "购买", LeftCall, true, "续费", RightCall, true,PromptCloseCallBack);
+								Singleton<PromptModel>.Instance.OpenPromptUI (PromptType.TwoBtnType, "续费提示", "您的会员已于"+Singleton<UserDataManage>.Instance.GetDateTime(GlobalVars.UserDatas.VipExpired).ToString("yyyy-MM-dd")+"到期,\n使用"+Price+"鹿币购买此资源包或续费.", "购买", LeftCall, true, "续费", RightCall, true,PromptCloseCallBack);
 							}
 						}
 					} else if (GlobalVars.UserDatas.UserGold >= Price) {
