@@ -34,7 +34,7 @@ static class Program
                     case "send": { string[] p = rest.Split(new[] { ' ' }, 3); Player.UnitySendMessage(p[0], p[1], p.Length > 2 ? p[2] : null); break; }
                     case "drag": { string[] p = rest.Split(' '); Player.Drag(p[0], float.Parse(p[1], CultureInfo.InvariantCulture)); break; }
                     case "call": { object r = Player.Call(rest); if (r != null) Console.WriteLine(r); break; }
-                    case "net": Player.SetNetwork(rest == "on"); break;
+                    case "net": if (rest == "carrier") Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork; else Player.SetNetwork(rest == "on"); break;
                     case "scene": UnityEngine.SceneManagement.SceneManager.LoadScene(rest); Player.Frame(); break;
                     case "show": Console.Write(Player.Show(rest.Length > 0 ? rest : null)); break;
                     default: Console.WriteLine("unknown command: " + parts[0]); break;
