@@ -2,9 +2,11 @@
 // folder and its own data folder, a player started afresh (the project's static state and
 // singletons reset), and short helpers to write replies and read what the server received.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using Stubs.Server;
 using UnityEngine;
@@ -33,17 +35,28 @@ namespace App.Tests
             ResetStatics();
         }
 
-        /// <summary>Runs every static initializer of the project again and forgets its singletons.</summary>
+        static Dictionary<FieldInfo, object> initialStatics;
+
+        /// <summary>Puts the project's static fields back to their first values and forgets its singletons.</summary>
         static void ResetStatics()
         {
             Player.Reset();
-            foreach (Type t in typeof(GlobalVars).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+            Type[] types = typeof(GlobalVars).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToArray();
+            if (initialStatics == null)
             {
-                t.TypeInitializer?.Invoke(null, null);
+                initialStatics = new Dictionary<FieldInfo, object>();
+                foreach (Type t in types)
+                {
+                    RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsInitOnly && !f.IsLiteral) initialStatics[f] = f.GetValue(null);
+                }
+            }
+            foreach (var pair in initialStatics) pair.Key.SetValue(null, pair.Value);
+            foreach (Type t in types)
                 for (Type b = t.BaseType; b != null; b = b.BaseType)
                     if (b.IsGenericType && b.Namespace == null && b.Name.StartsWith("Singleton"))
                         b.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, null);
-            }
         }
 
         /// <summary>Stores the reply for a path ("api/user/init"), or for a path and one field value ("api/getSchool@city_id=1").</summary>
