@@ -111,6 +111,8 @@ namespace UnityEngine
         /// </summary>
         public static object Call(string expression)
         {
+            var assign = SplitTop(expression, '=');
+            if (assign.Count == 2) return Assign(assign[0].Trim(), assign[1].Trim());
             var segments = SplitChain(expression.Trim());
             object current = null;
             Type type = null;
@@ -118,7 +120,7 @@ namespace UnityEngine
             for (int n = 1; n <= segments.Count && type == null; n++)
             {
                 if (segments[n - 1].args != null) break;
-                type = ResolveType(string.Join(".", segments.Take(n).Select(s => s.name)));
+                type = ResolveType(string.Join(".", segments.Take(n).Select(s => s.generics == null ? s.name : s.name + "<" + s.generics + ">")));
                 if (type != null) i = n;
             }
             if (type == null) throw new ArgumentException("no type in " + expression);
@@ -139,6 +141,33 @@ namespace UnityEngine
                 if (current == null && i < segments.Count - 1) throw new ArgumentException(s.name + " gave null");
             }
             return current;
+        }
+
+        /// <summary>
+        /// Sets what the caller's code would set, e.g. GlobalVars.currReadBook = new BookObject("b1")
+        /// or ARPagesController.Instance.currPageIndex = 2: a JSON literal, or new Type(JSON literals).
+        /// </summary>
+        static object Assign(string target, string value)
+        {
+            int dot = target.LastIndexOf('.');
+            string ownerExpr = target.Substring(0, dot), name = target.Substring(dot + 1);
+            object owner = Call(ownerExpr);
+            Type on = owner != null ? owner.GetType() : ResolveType(ownerExpr);
+            BindingFlags flags = BindingFlags.Public | (owner == null ? BindingFlags.Static | BindingFlags.FlattenHierarchy : BindingFlags.Instance);
+            PropertyInfo p = on.GetProperty(name, flags);
+            FieldInfo f = p == null ? on.GetField(name, flags) : null;
+            if (p == null && f == null) throw new ArgumentException("no member " + name + " on " + on.Name);
+            object result;
+            if (value.StartsWith("new "))
+            {
+                var s = SplitChain(value.Substring(4))[0];
+                JArray args = JArray.Parse("[" + s.args + "]");
+                ConstructorInfo c = ResolveType(s.name).GetConstructors().First(k => k.GetParameters().Length == args.Count);
+                result = c.Invoke(c.GetParameters().Select((q, k) => ToParameter(args[k], q.ParameterType)).ToArray());
+            }
+            else result = ToParameter(JArray.Parse("[" + value + "]")[0], p != null ? p.PropertyType : f.FieldType);
+            if (p != null) p.SetValue(owner, result); else f.SetValue(owner, result);
+            return null;
         }
 
         static object Invoke(Type on, object target, (string name, string generics, string args) s, BindingFlags flags)
