@@ -45,6 +45,9 @@ public class WXShareController : MonoBehaviour
 
     public void ShareURL(string url, int shareType = 0)
     {
+        // shareType 1 shares to a friend (the SDK's type 3), 0 to moments (type 1); the SDK answers
+        // through shareCallback.
+        OpenSDKController.Instance.DubbingShare(shareType == 1 ? 3 : 1, url, string.Empty, string.Empty, string.Empty);
     }
 
 
