@@ -201,9 +201,9 @@ public class DubbingListView : MonoBehaviour
         {
             return;
         }
-        // Shrinks the list to the remaining count without resetting the scroll position, then
-        // redraws the visible rows.
-        mLoopListView.SetListItemCount(DataSourceMgr.Get.TotalItemCount, false);
+        // Shrinks the list to the remaining count plus the loading tip's slot without resetting the
+        // scroll position, then redraws the visible rows.
+        mLoopListView.SetListItemCount(DataSourceMgr.Get.TotalItemCount + 1, false);
         mLoopListView.RefreshAllShownItem();
     }
 

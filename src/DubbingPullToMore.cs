@@ -8,15 +8,17 @@ public class DubbingPullToMore : MonoBehaviour
     LoopListView2 mLoopListView;
     LoadingTipStatus mLoadingTipStatus;
     UIDemo_DubbingList dubbingListView;
+    DubbingListView bookListView;
     float mLoadingTipItemHeight = 100f;
     public int mLoadMoreCount = 20;
 
     void Start()
     {
         dubbingListView = transform.parent.GetComponent<UIDemo_DubbingList>();
+        bookListView = transform.parent.GetComponent<DubbingListView>();
         mLoopListView = GetComponent<LoopListView2>();
         // One slot is added after the data rows for the loading tip.
-        mLoopListView.InitListView(dubbingListView.dataSourceMgr.TotalItemCount + 1, OnGetItemByIndex, null);
+        mLoopListView.InitListView(DataSourceMgr.Get.TotalItemCount + 1, OnGetItemByIndex, null);
         mLoopListView.mOnBeginDragAction = OnBeginDrag;
         mLoopListView.mOnDragingAction = OnDraging;
         mLoopListView.mOnEndDragAction = OnEndDrag;
@@ -37,14 +39,14 @@ public class DubbingPullToMore : MonoBehaviour
 
         LoopListViewItem2 item = null;
         //异步加载数据
-        if (index == dubbingListView.dataSourceMgr.TotalItemCount)
+        if (index == DataSourceMgr.Get.TotalItemCount)
         {
             // Pages hold 10 rows: a tip at index 10 requests page 2, and one at 20 requests page
             // 3. Index 0 is excluded so an empty list never asks for more, and mLoadMoreCount 0
             // means the last page was empty.
             if (mLoadMoreCount > 0 && index > 0 && index % 10 == 0)
             {
-                dubbingListView.UpdateDubbingInfo(index / 10 + 1);
+                if (bookListView != null) bookListView.UpdateDubbingInfo(index / 10 + 1); else dubbingListView.UpdateDubbingInfo(index / 10 + 1);
             }
             item = listView.NewListViewItem("ItemPrefab0");
             UpdateLoadingTip(item);
@@ -52,13 +54,13 @@ public class DubbingPullToMore : MonoBehaviour
         }
 
         // Until the first reply arrives, data rows are returned as null.
-        if (!dubbingListView.IsGetData)
+        if (bookListView != null ? !bookListView.IsGetData : !dubbingListView.IsGetData)
         {
             return item;
         }
 
         //数据未加载完成
-        if (UIDemo_DubbingListMode.Instance.DubbingInfoList.Count < index + 1)
+        if ((bookListView != null ? DubbingListModel.Instance.DubbingInfoList.Count : UIDemo_DubbingListMode.Instance.DubbingInfoList.Count) < index + 1)
         {
             return item;
         }
@@ -70,6 +72,11 @@ public class DubbingPullToMore : MonoBehaviour
             return null;
         }
         item = listView.NewListViewItem("ItemPrefab1");
+        if (bookListView != null)
+        {
+            item.GetComponent<DubbingListItem>().SetItemData(curData, index);
+            return item;
+        }
         var itemscript = item.GetComponent<DubbingItemInfo>();
         // Items are pooled and reused, so Init runs only once per item.
         if (!item.IsInitHandlerCalled)

@@ -132,7 +132,16 @@ public static class SceneBuilder
         }
         else if (panel.GetComponent<DubbingListView>() != null)
         {
-            List<DubbingPullToMore, DubbingItemInfo>(panel);
+            List<DubbingPullToMore, DubbingListItem>(panel);
+            panel.transform.Find("DeletePrompt").gameObject.SetActive(false);
+        }
+        else if (panel.GetComponent<DubbingListDetailsView>() != null)
+        {
+            // 星级：1到5星各一张图，ShowStar显示其中一张
+            for (int i = 1; i <= 5; i++)
+            {
+                panel.transform.Find("ShareBG/ScoreBG/Star" + i).gameObject.SetActive(false);
+            }
         }
         else if (panel.GetComponent<TaskView>() != null)
         {
