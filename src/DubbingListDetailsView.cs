@@ -260,9 +260,15 @@ public class DubbingListDetailsView : MonoBehaviour
     /// </summary>
     void AudioEnd()
     {
+        // AudioManager calls back after the clip's length even if it was paused meanwhile: while
+        // paused, or still playing after a resume, look again shortly.
+        if (IsInPause || AudioManager.Instance.GetComponent<AudioSource>().isPlaying)
+        {
+            Invoke("AudioEnd", 0.1f);
+            return;
+        }
         // Moves on while another page remains, e.g. with 3 pages AudioIndex goes 0, 1, 2, then
-        // returns to 0 and shows Play again. OnClickPlay starts the next clip only while IsInPause
-        // is false; otherwise it takes the resume branch.
+        // returns to 0 and shows Play again.
         if (AudioIndex + 1 < AudioURLInfo.Count)
         {
             AudioIndex++;

@@ -116,6 +116,7 @@ namespace UnityEngine
 
         public void Play()
         {
+            if (playing && pausedAt >= 0) { UnPause(); return; } // as in Unity, Play resumes a paused source
             playing = true;
             pausedAt = -1;
             startedAt = Time.time;
