@@ -17,7 +17,7 @@ public class VideoPlayController : MonoBehaviour
 
         // Create a new VoidVideoPlayer component
         vPlayer = gameObject.AddComponent<VoidVideoPlayer>();
-        string mbookID = "41B3818BD4CC4902A66CAB60BE32C65C";
+        string mbookID = GlobalVars.BookId;
         string finalPath = "file://" + Path.Combine(FileManager.PackagePath, string.Format("{0}/{1}", mbookID, source));
         DebugLogManager.DebugInfo("finalPath = " + finalPath);
         // Set the input video URL
