@@ -106,7 +106,91 @@ public static class SceneBuilder
         Point(start, "MenuUI", manager.MenuUI);
         Slots<UIDemo_StartItem>(start.contentObj, 6, false);
 
+        BuildPlayVideo(manager);
+        BuildDubbingList(manager);
         Hide(manager.Register, manager.SelectUI, manager.MenuUI, manager.StartUI, manager.PlayVideoUI, manager.DubbingListUI);
+    }
+
+    /// <summary>
+    /// 配音界面：视频与控制条（VideoInfo），Obj下的三个分页（1视频信息，2配音句子，3生成的作品），分享、提示层
+    /// </summary>
+    static void BuildPlayVideo(UIDemo_Manager manager)
+    {
+        UIDemo_PlayVideo play = manager.PlayVideoUI.AddComponent<UIDemo_PlayVideo>();
+        UIDemo_VideoInfo info = play.VideoInfo.AddComponent<UIDemo_VideoInfo>();
+        info.Process.gameObject.AddComponent<SliderTouchCheck>();
+        Point(play, "rawImage", info.rawImage);
+        Point(play, "ResgisterObj", manager.Register);
+        Move(play.Return, play.VideoInfo);
+        Move(play.Obj1, play.Obj);
+        Move(play.Obj2, play.Obj);
+        Move(play.Obj3, play.Obj);
+        Move(play.star, play.VideoInfo);
+        foreach (Component c in new Component[] { play.name, play.desc, play.debbing, play.DubbingDesc.transform })
+        {
+            Move(c, play.Obj1);
+        }
+        foreach (Component c in new Component[] { play.DubbingName, play.DubbingStar.transform, play.DubbingReturn, play.scrollRect, play.LookDubbing, play.LookDubbingState.transform })
+        {
+            Move(c, play.Obj2);
+        }
+        foreach (Component c in new Component[] { play.LastScore, play.Rank, play.SaveLocal, play.Share, play.ProcessBG.transform, play.ProcessBGBG.transform })
+        {
+            Move(c, play.Obj3);
+        }
+        Move(play.DubbingContent, play.scrollRect.gameObject);
+        Move(play.Process, play.ProcessBG);
+        Move(play.ProcessNum, play.ProcessBG);
+        Move(play.ShareFriend, play.ShareBG);
+        Move(play.ShareFriendCycle, play.ShareBG);
+        Move(play.ShareBGClose, play.ShareBG);
+        Move(play.PromptContinue, play.PromptObj);
+        Move(play.PromptSave, play.PromptObj);
+        Move(play.PromptDelete, play.PromptObj);
+        foreach (GameObject stars in new[] { play.star, play.DubbingStar })
+        {
+            Slots<UIDemo_PlayVideoItem>(stars, 5, true);
+            foreach (Transform item in stars.transform)
+            {
+                Hide(item.Find("One").gameObject, item.Find("Half").gameObject);
+            }
+        }
+        // 句子行的名字在场景里唯一：录音播放完后原生按名字回调PlayAudioCallBack
+        Slots<UIDemo_PlayVideoDubbingItem>(play.DubbingContent, 10, false, "DubbingItem");
+        foreach (Transform row in play.DubbingContent.transform)
+        {
+            Hide(row.Find("Play").gameObject, row.Find("Play/Pause").gameObject, row.Find("Voice/State").gameObject);
+        }
+        Hide(play.PromptObj, play.ShareBG, play.TouristPrompt, play.ProcessBG, play.ProcessBGBG);
+    }
+
+    /// <summary>
+    /// 我的作品：页签、编辑与删除条，LoopListView2列表（Viewport/Content下的条目模板ItemPrefab1、提示条模板ItemPrefab0），
+    /// 数据源DataSourceMgr（Inspector里的条数是一页10条）
+    /// </summary>
+    static void BuildDubbingList(UIDemo_Manager manager)
+    {
+        UIDemo_DubbingList list = manager.DubbingListUI.AddComponent<UIDemo_DubbingList>();
+        GameObject scroll = list.transform.Find("ScrollView").gameObject;
+        list.mLoopListView = scroll.AddComponent<LoopListView2>();
+        list.dubbingPullToMore = scroll.AddComponent<DubbingPullToMore>();
+        Point(list, "Content", scroll.transform.Find("Viewport/Content").gameObject);
+        GameObject row = list.Content.transform.Find("ItemPrefab1").gameObject;
+        row.AddComponent<DubbingItemInfo>();
+        ((RectTransform)row.transform).sizeDelta = new Vector2(700, 220);
+        Move(row.GetComponent<DubbingItemInfo>().SelectState, row.GetComponent<DubbingItemInfo>().Select.gameObject);
+        Hide(row.GetComponent<DubbingItemInfo>().SelectState);
+        list.Content.transform.Find("ItemPrefab0").gameObject.AddComponent<ListItem0>();
+        list.dataSourceMgr = list.transform.Find("DataSourceMgr").gameObject.AddComponent<DataSourceMgr>();
+        list.dataSourceMgr.mTotalDataCount = 10;
+        foreach (Button tab in new[] { list.Release, list.NoRelease, list.Drafts })
+        {
+            Move(tab, list.TabObj);
+        }
+        Move(list.EditDesc, list.Edit.gameObject);
+        Move(list.Delete, list.DeleteObj);
+        Move(list.DeleteState, list.DeleteObj);
+        Hide(list.DeleteObj);
     }
 
     /// <summary>
@@ -161,11 +245,11 @@ public static class SceneBuilder
     /// <summary>
     /// 列表的预设格子：count个挂着T的子物体
     /// </summary>
-    static void Slots<T>(GameObject parent, int count, bool active) where T : Component
+    static void Slots<T>(GameObject parent, int count, bool active, string name = "Item") where T : Component
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject slot = parent.transform.Find("Item" + i).gameObject;
+            GameObject slot = parent.transform.Find(name + i).gameObject;
             slot.AddComponent<T>();
             slot.SetActive(active);
         }
