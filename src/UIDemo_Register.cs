@@ -130,7 +130,7 @@ public class UIDemo_Register : MonoBehaviour
     /// <summary>
     /// 城市Id
     /// </summary>
-    private string CityId;
+    private string CityId = string.Empty;
     /// <summary>
     /// 城市列表数据
     /// </summary>
@@ -138,7 +138,7 @@ public class UIDemo_Register : MonoBehaviour
     /// <summary>
     /// 学校Id
     /// </summary>
-    private string SchoolId;
+    private string SchoolId = string.Empty;
     /// <summary>
     /// 头像
     /// </summary>
@@ -364,13 +364,8 @@ public class UIDemo_Register : MonoBehaviour
     /// </summary>
     private IEnumerator ImageToBytes(string url)
     {
-        // The flag is cleared once used, so a second register attempt treats HeadPath as
-        // unprefixed and prefixes it again.
-        if (IsSelectHead)
-        {
-            IsSelectHead = false;
-        }
-        else
+        // A picked avatar's HeadPath already carries the file prefix; the default one gets it here.
+        if (!IsSelectHead)
         {
             url = GlobalVars.LOCAL_FILE_STARTWITH + url;
         }
@@ -380,7 +375,7 @@ public class UIDemo_Register : MonoBehaviour
         yield return www;
         if (www.isDone)
         {
-            // CityId and SchoolId stay null if the user never picked from the lists.
+            // CityId and SchoolId stay empty if the user never picked from the lists.
             SingletonMonoBehaviour<NetManager>.Instance.getBindToServer(www.bytes,
             CNName.text, ENName.text, CityId, SchoolId, Phone.text, VerCode.text, RegisterDataCall);
         }
