@@ -237,7 +237,7 @@ public class UIDemo_PlayVideoDubbingItem : MonoBehaviour
     private void OnClickPause()
     {
         Pause.gameObject.SetActive(false);
-        if (!FileManager.FileExists(GetAudioLocalUrl(CurNum)))
+        if (FileManager.FileExists(GetAudioLocalUrl(CurNum)))
         {
             RecognizeVoice.Instance.StopPlay();
         }

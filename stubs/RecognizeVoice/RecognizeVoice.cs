@@ -90,13 +90,14 @@ public class RecognizeVoice : MonoBehaviour
         yield return www;
         yield return new WaitForSeconds(www.GetAudioClip().length);
         playing = null;
+        Debug.Log("RecognizeVoice: played " + path);
         GameObject go = GameObject.Find(target);
         if (go != null) go.SendMessage("PlayAudioCallBack");
     }
 
     public void StopPlay()
     {
-        if (playing != null) StopCoroutine(playing);
+        if (playing != null) { StopCoroutine(playing); Debug.Log("RecognizeVoice: playback stopped"); }
         playing = null;
     }
 
