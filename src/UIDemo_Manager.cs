@@ -172,6 +172,8 @@ public class UIDemo_Manager : MonoBehaviour {
     //点击开始
     public void ShowPlayVideo()
     {
+        // A clip picked on the start screen takes the fresh path, even after a work was shown.
+        Singleton<UIDemo_Model>.Instance.IsDubbingListEnter = false;
         ShowMain(false);
         PlayVideoUI.SetActive(true);
         // Argument 1 is passed straight to UIDemo_PlayVideo.ShowObjStateUI.
