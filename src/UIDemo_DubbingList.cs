@@ -134,7 +134,7 @@ public class UIDemo_DubbingList : MonoBehaviour {
             return;
         }
         // Skipped when nothing checked was removed, so the list count is left as it was.
-        mLoopListView.SetListItemCount(DataSourceMgr.Get.TotalItemCount, false);
+        mLoopListView.SetListItemCount(DataSourceMgr.Get.TotalItemCount + 1, false);
     }
 
     /// <summary>

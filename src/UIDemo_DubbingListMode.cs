@@ -29,9 +29,8 @@ public class UIDemo_DubbingListMode : Singleton<UIDemo_DubbingListMode> {
     {
         for (int i = 0; i < Info.Count; i++)
         {
-            // Contains compares JObject references, so a record fetched again as a new object is
-            // added again.
-            if (DubbingInfoList.Contains(Info[i].Value<JObject>()) == false)
+            // A record fetched again (e.g. the page refetched after a delete) is compared by content.
+            if (DubbingInfoList.Exists(o => JToken.DeepEquals(o, Info[i])) == false)
             {
                 DubbingInfoList.Add(Info[i].Value<JObject>());
             }
