@@ -33,10 +33,7 @@ namespace UnityEngine
             return true;
         }
 
-        public byte[] EncodeToPNG() { return bytes; }
-        public byte[] EncodeToJPG() { return bytes; }
         public bool Resize(int width, int height) { this.width = width; this.height = height; return true; }
-        public void Apply() { }
 
         internal static bool ReadSize(byte[] b, out int w, out int h)
         {

@@ -32,12 +32,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool SetData(float[] buffer, int offsetSamples)
-        {
-            Array.Copy(buffer, 0, data, offsetSamples * channels, Math.Min(buffer.Length, data.Length - offsetSamples * channels));
-            return true;
-        }
-
         /// <summary>A clip from a WAV or MP3 file's bytes (length from its header), or null.</summary>
         internal static AudioClip FromBytes(byte[] b, string name)
         {
@@ -101,8 +95,6 @@ namespace UnityEngine
         /// <summary>Another clip stops what was playing or paused.</summary>
         public AudioClip clip { get { return current; } set { if (value != current) { playing = false; pausedAt = -1; } current = value; } }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1;
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; }
 
         /// <summary>True until the clip's length has passed in game time (always while looping).</summary>
@@ -138,7 +130,6 @@ namespace UnityEngine
             pausedAt = -1;
         }
 
-        public void PlayOneShot(AudioClip c) { Debug.Log("AudioSource: play once " + (c != null ? c.name : "(no clip)")); }
     }
 
     public static class AudioSettings

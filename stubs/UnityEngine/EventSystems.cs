@@ -11,7 +11,6 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public Vector2 delta { get; set; }
         public Camera pressEventCamera { get; set; }
-        public Camera enterEventCamera { get; set; }
         public GameObject pointerPress { get; set; }
     }
 
@@ -41,10 +40,5 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = screenPoint - (Vector2)rect.position;
-            return true;
-        }
     }
 }

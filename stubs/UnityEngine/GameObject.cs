@@ -105,11 +105,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null) { Player.SendMessage(this, methodName, value); }
 
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            foreach (Transform t in transform.SelfAndDescendants()) Player.SendMessage(t.gameObject, methodName, value);
-        }
-
         /// <summary>Finds an active object by name, or by a path from a root ("Canvas/Panel/Button").</summary>
         public static GameObject Find(string name)
         {
@@ -129,6 +124,5 @@ namespace UnityEngine
             return Player.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
-        public static GameObject FindWithTag(string tag) { return Player.AllGameObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
     }
 }

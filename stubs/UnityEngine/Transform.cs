@@ -53,7 +53,6 @@ namespace UnityEngine
             Player.HierarchyChanged(gameObject, wasActive);
         }
 
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 
         public void SetSiblingIndex(int index)
         {
@@ -63,8 +62,6 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public bool IsChildOf(Transform other) { for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true; return false; }
 
         /// <summary>
         /// The child at the path "a/b/c"; a missing one is created (the scene file would hold it).
@@ -95,7 +92,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public virtual void SetNativeSize() { }
     }
@@ -20,9 +19,7 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
         float fill = 1f;
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 
@@ -35,7 +32,6 @@ namespace UnityEngine.UI
     public class RawImage : MaskableGraphic
     {
         public Texture texture { get; set; }
-        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
     }
 
     public class Text : MaskableGraphic
@@ -53,7 +49,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
     }
 
     public class Button : Selectable
@@ -123,9 +118,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; }
-        public bool vertical { get; set; } = true;
-        public float verticalNormalizedPosition { get; set; } = 1f;
     }
 
     public abstract class LayoutGroup : UIBehaviour { }
@@ -134,7 +126,6 @@ namespace UnityEngine.UI
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
         public Vector2 spacing { get; set; }
-        public int constraintCount { get; set; } = 2;
     }
 
     public class VerticalLayoutGroup : LayoutGroup { }
@@ -146,8 +137,6 @@ namespace UnityEngine.UI
 
     public class CanvasScaler : UIBehaviour
     {
-        public Vector2 referenceResolution { get; set; } = new Vector2(768, 1024);
-        public float matchWidthOrHeight { get; set; }
     }
 }
 
@@ -155,7 +144,6 @@ namespace UnityEngine
 {
     public class Canvas : Behaviour
     {
-        public int sortingOrder { get; set; }
 
         /// <summary>A root (screen-space) canvas is as large as the screen.</summary>
         void Awake() { if (transform.parent == null) ((RectTransform)transform).sizeDelta = new Vector2(Screen.width, Screen.height); }

@@ -105,8 +105,6 @@ namespace UnityEngine
 
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1f : 0f; } }
-        public float uploadProgress { get { return done ? 1f : 0f; } }
-        public int bytesDownloaded { get { return done ? body.Length : 0; } }
         public string error { get { return done ? failure : null; } }
         public byte[] bytes { get { return done ? body : new byte[0]; } }
         public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
@@ -137,7 +135,6 @@ namespace UnityEngine
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
 
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 
         public void Dispose() { }
     }
