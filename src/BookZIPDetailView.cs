@@ -12,15 +12,15 @@ public class BookZIPDetailView : MonoBehaviour
     private Text Price;
     private Button DownloadBtn;
     private Button CloseBtn;
-
-    private float FrameWidth = 400;
-    private float FrameHeight = 400;
+    private Image IconFrame;       //封面的框（400x400），封面按它缩放
 
     private JObject JObj;
 
     private void Awake()
     {
         Icon = transform.Find("Icon").GetComponent<Image>();
+        IconFrame = transform.Find("IconFrame").GetComponent<Image>();
+        IconFrame.rectTransform.sizeDelta = new Vector2(400, 400);
         Name = transform.Find("Name").GetComponent<Text>();
         Price = transform.Find("Price").GetComponent<Text>();
         DownloadBtn = transform.Find("DownloadBtn").GetComponent<Button>();
@@ -39,16 +39,7 @@ public class BookZIPDetailView : MonoBehaviour
         Name.text = jObj["book_name"].Value<string>();
         Price.text = jObj["book_price"].Value<string>();
         Icon.sprite = view.GetIconSprite();
-        SingletonMonoBehaviour<LoadIconManager>.Instance.GetServerCover(jObj["book_thumb"].Value<string>(), Icon, null, WWWCallBack);
-    }
-
-    private void WWWCallBack(WWW www)
-    {
-        Texture2D tex = www.texture;
-        Icon.rectTransform.sizeDelta = new Vector2(tex.width, tex.height);
-        Icon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-        SingletonMonoBehaviour<ImageEffectManager>.Instance.GetImageData(Icon, FrameWidth, FrameHeight);
-        Icon.gameObject.SetActive(true);
+        SingletonMonoBehaviour<LoadIconManager>.Instance.GetServerCover(jObj["book_thumb"].Value<string>(), Icon, IconFrame);
     }
 
     /// <summary>

@@ -31,9 +31,7 @@ public class CoverModel : Singleton<CoverModel>
     private Text Desc;
     private Action CloseCallBack;
     private bool IsMain;
-
-    private float FrameWidth = 400;
-    private float FrameHeight = 400;
+    private Image IconFrame;       //封面的框（400x400），封面按它缩放
 
     /// <summary>
     /// 计划开启封面：显示iconUrl的封面并播放audioPath，播完（或点关闭）关闭封面后执行closeCallBack
@@ -67,7 +65,7 @@ public class CoverModel : Singleton<CoverModel>
         BookNameText.gameObject.SetActive(isShowName);
         // The cover stays hidden until its image has loaded.
         Icon.gameObject.SetActive(false);
-        SingletonMonoBehaviour<LoadIconManager>.Instance.GetServerCover(iconUrl, Icon, null, WWWCallBack);
+        SingletonMonoBehaviour<LoadIconManager>.Instance.GetServerCover(iconUrl, Icon, IconFrame);
         coverUI.transform.SetAsLastSibling();
         coverUI.SetActive(true);
     }
@@ -86,19 +84,12 @@ public class CoverModel : Singleton<CoverModel>
         coverUI.transform.SetParent(canvas.transform, false);
         Transform root = coverUI.transform;
         Icon = root.Find("Icon").GetComponent<Image>();
+        IconFrame = root.Find("IconFrame").GetComponent<Image>();
+        IconFrame.rectTransform.sizeDelta = new Vector2(400, 400);
         PlanNameText = root.Find("PlanName").GetComponent<Text>();
         BookNameText = root.Find("BookName").GetComponent<Text>();
         Desc = root.Find("Desc").GetComponent<Text>();
         root.Find("CloseBtn").GetComponent<Button>().onClick.AddListener(CloseCover);
-    }
-
-    private void WWWCallBack(WWW www)
-    {
-        Texture2D tex = www.texture;
-        Icon.rectTransform.sizeDelta = new Vector2(tex.width, tex.height);
-        Icon.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-        SingletonMonoBehaviour<ImageEffectManager>.Instance.GetImageData(Icon, FrameWidth, FrameHeight);
-        Icon.gameObject.SetActive(true);
     }
 
     /// <summary>
