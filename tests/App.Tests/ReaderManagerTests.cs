@@ -19,8 +19,6 @@ namespace App.Tests
         {
             Reply(Init, Ok(new { ChildId = "7", Name = "Lily", EyeModelTime = eyeMinutes, VipExpired = vipExpired, IsVip = true }));
             Start("Start");
-            StartView.Instance.ReSendInitData();
-            Run(0.2f);
         }
 
         /// <summary>What the player printed (the log, the Android and Application stand-ins) while act ran.</summary>
@@ -169,20 +167,27 @@ namespace App.Tests
             Assert.Equal(overdue, GlobalVars.UserDatas.VipIsOverdue);
         }
 
-        // J20: the install needs Android; the stand-in prints the calls.
+        // J20: the start screen checks the version; the install needs Android, the stand-in prints the calls.
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void UpdateDownloadIsCheckedByMd5(bool md5Matches)
+        [InlineData("224", true)]
+        [InlineData("224", false)]
+        [InlineData("223", true)]
+        public void UpdateFromTheStartIsCheckedByMd5(string newVersion, bool md5Matches)
         {
             byte[] apk = new byte[5000];
             new System.Random(1).NextBytes(apk);
             File.WriteAllBytes(Path.Combine(Replies, "app.apk"), apk);
-            Start("Start");
-            VersionChecker checker = VersionChecker.Instance;
-            checker.versionView.gameObject.SetActive(true);
-            checker.ServerMD5 = md5Matches ? string.Concat(MD5.HashData(apk).Select(b => b.ToString("x2"))) : "0";
-            string output = Output(() => { checker.DownloadAPK("https://cdn.app.example/app.apk", "224"); Run(0.3f); });
+            string md5 = md5Matches ? string.Concat(MD5.HashData(apk).Select(b => b.ToString("x2"))) : "0";
+            Reply("api/V3/app/checkUpgrade", Ok(new { NewVersion = newVersion, URL = "https://cdn.app.example/app.apk", ServerMD5 = md5 }));
+            string output = Output(() => StartWithUser());
+            Assert.Equal("223", Sent("api/V3/app/checkUpgrade").Single().Field("version_code"));
+            Assert.Equal(newVersion != "223", Shown("Canvas/VersionUpdate"));
+            if (newVersion == "223")
+            {
+                Assert.Empty(Sent("app.apk"));
+                Assert.False(Shown("Canvas/PromptUI"));
+                return;
+            }
             Assert.Equal(apk, File.ReadAllBytes(Path.Combine(FileManager.TempPath, "version_224.apk")));
             Assert.Equal(1f, Player.Find("Canvas/VersionUpdate/ProgressBar").GetComponent<Image>().fillAmount);
             Assert.Equal(md5Matches, output.Contains("currentActivity.startActivity(android.content.Intent)"));
@@ -193,7 +198,7 @@ namespace App.Tests
                 Run(0.3f);
                 Assert.Equal(2, Sent("app.apk").Length);
             }
-            output = Output(() => checker.ToUpdatePage("https://store.app.example/app"));
+            output = Output(() => VersionChecker.Instance.ToUpdatePage("https://store.app.example/app"));
             Assert.Contains("Application.OpenURL: https://store.app.example/app", output);
             Assert.Contains("Application.Quit", output);
         }

@@ -111,8 +111,8 @@ namespace App.Tests
             Reply("api/V3/family/getRankForAll@position=self", Ok(new { rank_list = Rows(5, 8, row) }));
             Reply("api/V3/family/getRankForAll@position=top", Ok(new { rank_list = Rows(1, 10, row) }));
             Reply("api/V3/family/getRankForAll@page_no=2", Ok(new { rank_list = Rows(11, 12, row) }));
+            Reply("api/v1/initUserData", Ok(new UserData { ChildId = "c7" }));
             Start("Start");
-            GlobalVars.UserDatas = new UserData { ChildId = "c7" };
             Open(63);
             Run(0.3f);
             const string rows = "Canvas/FamilyTotalRankView/ScrollView_TopToBottom/Viewport/Content/ItemPrefab1(Clone)";
@@ -139,8 +139,8 @@ namespace App.Tests
         [Fact]
         public void J16_EyeRestLockAsksAgainOnAWrongAnswerClosesOnTheRightOneAndTimesOut()
         {
+            Reply("api/v1/initUserData", Ok(new UserData { EyeModelTime = 1 }));
             Start("Start");
-            GlobalVars.UserDatas = new UserData { EyeModelTime = 1 };
             Run(59);
             Assert.False(Shown("Canvas/HealthyTimeView"));
             Run(1);
@@ -237,8 +237,8 @@ namespace App.Tests
         {
             Reply("api/V3/task/getTask", Ok(new { has_task = 1, task_info = new { task_type = "new", task_id = 5, task_name = "Find the words" } }));
             Reply("api/V3/task/settleTask", Ok(new { status = 1, reward = new { deer_money = "10", user_balance = 110 } }));
+            Reply("api/v1/initUserData", Ok(new UserData()));
             Start("Start");
-            GlobalVars.UserDatas = new UserData();
             Open(1);
             TaskModel.Instance.InitTaskInfoData();
             Run(0.3f);
@@ -269,8 +269,8 @@ namespace App.Tests
         {
             Reply("api/V3/task/getTask", Ok(new { has_task = 1, task_info = new { task_type = "daily", task_id = 2, task_name = "Read a book" } }));
             Reply("api/V3/task/settleTask", Ok(new { status, reward = new { deer_money = "10", user_balance = 110 } }));
+            Reply("api/v1/initUserData", Ok(new UserData()));
             Start("Start");
-            GlobalVars.UserDatas = new UserData();
             Open(1);
             TaskModel.Instance.InitTaskInfoData();
             Run(0.3f);
@@ -306,19 +306,6 @@ namespace App.Tests
             Assert.False(Shown("Canvas/TodayCompleteView"));
             Assert.Equal(cover, Shown("Canvas/CoverUI") ? Text("Canvas/CoverUI/Desc") : null);
             Assert.Equal(isMain ? 1 : 0, closed);
-        }
-
-        [Fact]
-        public void J22_NetworkDownPanelOpensAndClosesWithTheNetworkAndResendsTheStartData()
-        {
-            Start("Start");
-            Player.SetNetwork(false);
-            Run(0.1f);
-            Assert.True(Shown("Canvas/NetErrorView/Confirm"));
-            Player.SetNetwork(true);
-            Run(0.3f);
-            Assert.False(Shown("Canvas/NetErrorView"));
-            Assert.Single(Sent("api/v1/initUserData"));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace App.Tests
             return book;
         }
 
-        /// <summary>Starts the reader on a user and a series list, with the book's package and an ordinary-book plan check on the server.</summary>
+        /// <summary>Starts the reader on a user, no newer version and a series list, with the book's package and an ordinary-book plan check on the server.</summary>
         void Reader(int gold, JArray books = null, bool vip = false, string expired = "2999-01-01", string net = "all")
         {
             using (MemoryStream ms = new MemoryStream())
@@ -38,8 +38,9 @@ namespace App.Tests
                 File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(Replies, "zips")).FullName, "101.zip"), ms.ToArray());
             }
             Reply("api/V3/readplan/checkPlanBookOnDownload", Ok(new { is_book_in_plan = 0 }));
+            Reply("api/v1/initUserData", Ok(new UserData { UserGold = gold, IsVip = vip, VipExpired = expired, NetworkState = net }));
+            Reply("api/V3/app/checkUpgrade", Ok(new { }));
             Start("Start", 0.1f);
-            GlobalVars.UserDatas = new UserData { UserGold = gold, IsVip = vip, VipExpired = expired, NetworkState = net };
             GlobalVars.bookList = books ?? new JArray(Book());
             GlobalVars.CurLoadScene = null;
             Run(0.1f);
