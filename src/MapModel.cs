@@ -50,6 +50,47 @@ public class MapModel : Singleton<MapModel>
     }
 
     /// <summary>
+    /// 打开关卡地图：关卡游戏设好CurGameId（及IsUpgrade、IsLevelEntermMap、IsEntryGame）后加载MapScene，场景载入时调用
+    /// </summary>
+    public void OpenMapUI()
+    {
+        SingletonMonoBehaviour<NetManager>.Instance.GetMapInfo(CurGameId, GlobalVars.MAPLEVELFROM, MapCallBack, IsUpgrade ? 1 : 0);
+    }
+
+    /// <summary>
+    /// 地图数据（MapView.SetInfo所读的结构）：地图图片（info.map_url）未缓存时先加载，再打开地图界面显示
+    /// </summary>
+    public void MapCallBack(string str)
+    {
+        DebugLogManager.DebugInfo("地图数据==" + str);
+        JObject jsondata = SingletonMonoBehaviour<MethodManager>.Instance.ToJObject(str);
+        if (jsondata == null)
+        {
+            return;
+        }
+        if (GetCacheMapDic() != null)
+        {
+            ShowMap(jsondata);
+        }
+        else
+        {
+            string mapUrl = jsondata["info"]["map_url"].Value<string>();
+            SingletonMonoBehaviour<WWWManager>.Instance.StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(mapUrl, www =>
+            {
+                Texture2D texture = www.texture;
+                MapSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                ShowMap(jsondata);
+            }));
+        }
+    }
+
+    private void ShowMap(JObject jsondata)
+    {
+        Singleton<PanelManager>.Instance.OpenPanel(UIPanelType.MapPanel);
+        ResManager.GetInstance().GetCompentForID<MapView>(UIPanelType.MapPanel).SetInfo(jsondata);
+    }
+
+    /// <summary>
     /// 由关卡列表求当前关卡与上一关卡的位置（列表中找不到当前关卡时取第一关）
     /// </summary>
     public void GetUserPos(JArray levelList)

@@ -1,9 +1,5 @@
-using Newtonsoft.Json.Linq;
-using UnityEngine;
-
 /// <summary>
-/// 阅读树（亲子阅读计划）地图：向服务器取计划的地图数据（与地图界面MapView.SetInfo所读的结构相同），
-/// 加载地图图片（info.map_url，已缓存则不再加载）后打开地图界面显示。
+/// 阅读树（亲子阅读计划）地图：向服务器取计划的地图数据（与关卡地图同一结构），由MapModel.MapCallBack打开地图界面显示。
 /// </summary>
 public class ReadTreeMapModel : Singleton<ReadTreeMapModel>
 {
@@ -17,36 +13,6 @@ public class ReadTreeMapModel : Singleton<ReadTreeMapModel>
         // 计划即地图，地图图片按计划缓存
         Singleton<MapModel>.Instance.CurGameId = planId;
         string bookId = type == 1 ? "-1" : GlobalVars.BookId;
-        SingletonMonoBehaviour<NetManager>.Instance.GeReadTreeMapToServer(planId, bookId, ReadTreeMapCallBack);
-    }
-
-    private void ReadTreeMapCallBack(string str)
-    {
-        DebugLogManager.DebugInfo("阅读树地图数据==" + str);
-        JObject jsondata = SingletonMonoBehaviour<MethodManager>.Instance.ToJObject(str);
-        if (jsondata == null)
-        {
-            return;
-        }
-        if (Singleton<MapModel>.Instance.GetCacheMapDic() != null)
-        {
-            ShowMap(jsondata);
-        }
-        else
-        {
-            string mapUrl = jsondata["info"]["map_url"].Value<string>();
-            SingletonMonoBehaviour<WWWManager>.Instance.StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(mapUrl, www =>
-            {
-                Texture2D texture = www.texture;
-                Singleton<MapModel>.Instance.MapSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-                ShowMap(jsondata);
-            }));
-        }
-    }
-
-    private void ShowMap(JObject jsondata)
-    {
-        Singleton<PanelManager>.Instance.OpenPanel(UIPanelType.MapPanel);
-        ResManager.GetInstance().GetCompentForID<MapView>(UIPanelType.MapPanel).SetInfo(jsondata);
+        SingletonMonoBehaviour<NetManager>.Instance.GeReadTreeMapToServer(planId, bookId, Singleton<MapModel>.Instance.MapCallBack);
     }
 }

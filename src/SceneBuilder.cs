@@ -44,6 +44,11 @@ public static class SceneBuilder
             }
         }
         canvas.SetActive(true);
+        if (scene.name == GlobalVars.MAP_SCENE)
+        {
+            // 关卡地图：关卡游戏设好MapModel（CurGameId等）后加载本场景
+            Singleton<MapModel>.Instance.OpenMapUI();
+        }
     }
 
     /// <summary>

@@ -106,8 +106,9 @@ namespace UnityEngine
 
         /// <summary>
         /// Evaluates a chain such as PanelManager.Instance.OpenPanel(86) or
-        /// Singleton&lt;DubbingManager&gt;.Instance.Init(): a type, then its static members and the members of
-        /// what they return; arguments are JSON literals.
+        /// Singleton&lt;DubbingManager&gt;.Instance.Init(): a type (or new Type(...)), then its static members and the
+        /// members of what they return; arguments are JSON literals, a hierarchy path where a Transform or
+        /// GameObject is expected, and a text to print where a callback is expected.
         /// </summary>
         public static object Call(string expression)
         {
@@ -117,6 +118,12 @@ namespace UnityEngine
             object current = null;
             Type type = null;
             int i = 0;
+            if (segments[0].name.StartsWith("new "))
+            {
+                current = New(segments[0].name.Substring(4).Trim(), segments[0].args);
+                type = current.GetType();
+                i = 1;
+            }
             for (int n = 1; n <= segments.Count && type == null; n++)
             {
                 if (segments[n - 1].args != null) break;
@@ -161,13 +168,19 @@ namespace UnityEngine
             if (value.StartsWith("new "))
             {
                 var s = SplitChain(value.Substring(4))[0];
-                JArray args = JArray.Parse("[" + s.args + "]");
-                ConstructorInfo c = ResolveType(s.name).GetConstructors().First(k => k.GetParameters().Length == args.Count);
-                result = c.Invoke(c.GetParameters().Select((q, k) => ToParameter(args[k], q.ParameterType)).ToArray());
+                result = New(s.name, s.args);
             }
             else result = ToParameter(JArray.Parse("[" + value + "]")[0], p != null ? p.PropertyType : f.FieldType);
             if (p != null) p.SetValue(owner, result); else f.SetValue(owner, result);
             return null;
+        }
+
+        /// <summary>new Type(JSON literals): the constructor with as many parameters.</summary>
+        static object New(string name, string literals)
+        {
+            JArray args = JArray.Parse("[" + literals + "]");
+            ConstructorInfo c = ResolveType(name).GetConstructors().First(k => k.GetParameters().Length == args.Count);
+            return c.Invoke(c.GetParameters().Select((q, k) => ToParameter(args[k], q.ParameterType)).ToArray());
         }
 
         static object Invoke(Type on, object target, (string name, string generics, string args) s, BindingFlags flags)
@@ -198,6 +211,16 @@ namespace UnityEngine
             if (token.Type == JTokenType.Null) return null;
             if (typeof(JToken).IsAssignableFrom(type)) return token.ToObject(type);
             if (type == typeof(string) && token.Type != JTokenType.String) throw new FormatException();
+            if ((type == typeof(Transform) || type == typeof(GameObject)) && token.Type == JTokenType.String)
+            {
+                // A hierarchy path from a root; a missing child is what the page's prefab would hold.
+                string[] parts = ((string)token).Split(new[] { '/' }, 2);
+                Transform t = Need(parts[0]).transform;
+                t = parts.Length > 1 ? t.Find(parts[1]) : t;
+                return type == typeof(Transform) ? (object)t : t.gameObject;
+            }
+            // A callback: prints the text when called.
+            if (type == typeof(Action) && token.Type == JTokenType.String) return (Action)(() => Debug.Log((string)token));
             return token.ToObject(type);
         }
 

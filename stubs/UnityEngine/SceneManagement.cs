@@ -27,7 +27,9 @@ namespace UnityEngine.SceneManagement
         {
             active = new Scene { name = name };
             Debug.Log("Scene loaded: " + name);
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
+            // As in Unity, a handler's exception is logged and the scene goes on.
+            try { sceneLoaded?.Invoke(active, LoadSceneMode.Single); }
+            catch (System.Exception e) { Debug.LogException(e); }
         }
 
         internal static void ResetHandlers() { sceneLoaded = null; active = default(Scene); }

@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using BookReader;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -122,18 +122,11 @@ namespace App.Tests
 
         const string Map = "Canvas/MapView/Scroll View/Viewport/Content/";
 
-        static byte[] Png(int w, int h)
+        /// <summary>The plan book's reading-tree map, opened as BattleView opens it on the Battle scene, or the
+        /// level game's map of game 7, opened by MapScene.</summary>
+        void OpenPlanMap(string dress = null, string scene = "Battle")
         {
-            var b = new byte[24];
-            new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }.CopyTo(b, 0);
-            b[18] = (byte)(w >> 8); b[19] = (byte)w; b[22] = (byte)(h >> 8); b[23] = (byte)h;
-            return b;
-        }
-
-        /// <summary>The plan book's reading-tree map, opened as BattleView opens it on the Battle scene.</summary>
-        void OpenPlanMap(string dress = null)
-        {
-            Reply("api/V3/readplan/getMapList", Ok(JObject.Parse(@"{my_level:'3',map_url:'http://media.app.example/img/map.png',map_height:3000,
+            Reply(scene == "Battle" ? "api/V3/readplan/getMapList" : "api/V2/game/getLevelListByGameId", Ok(JObject.Parse(@"{my_level:'3',map_url:'http://media.app.example/img/map.png',map_height:3000,
                 user_head_url:'',user_nickname:'Lily',game_pass:1,other_user_list:[{level_no:'2',user_nickname:'Tom'}],
                 level_list:[{level_no:'1',pos_x:100,pos_y:2800},{level_no:'2',pos_x:300,pos_y:2400},{level_no:'3',pos_x:500,pos_y:1500}]}")));
             Reply("api/V2/game/getUserDress", dress ?? "{errorcode:0,msg:'ok',info:[{body_part:'hat',spine_name:'red_hat'}]}");
@@ -141,7 +134,8 @@ namespace App.Tests
             File.WriteAllBytes(Path.Combine(Replies, "img", "map.png"), Png(768, 40));
             File.WriteAllBytes(Path.Combine(Replies, "img", "hat.png"), Png(64, 48));
             Singleton<BuyBookZIPModel>.Instance.CurPlanBookInfo = JObject.Parse("{plan_info:{plan_id:'7'}}");
-            Start(GlobalVars.BATTLE_SCENE, 2);
+            Singleton<MapModel>.Instance.CurGameId = "7";
+            Start(scene, 2);
         }
 
         static Vector3 Avatar { get { return Singleton<MapModel>.Instance.SpineRect.anchoredPosition3D; } }
@@ -204,7 +198,8 @@ namespace App.Tests
             Singleton<MapModel>.Instance.IsEntryGame = true;
             Singleton<MapModel>.Instance.IsLevelEntermMap = true;
             GlobalVars.IsOpenMagic = true;
-            OpenPlanMap();
+            OpenPlanMap(null, GlobalVars.MAP_SCENE);
+            Assert.Equal("7|game_list|1", string.Join("|", new[] { "game_id", "from", "is_upgrade" }.Select(Sent("api/V2/game/getLevelListByGameId").Single().Field)));
             Run(3);
             Assert.False(GlobalVars.IsOpenMagic);
             Assert.Empty(Sent("api/V2/game/getPrizeByUpgrade"));
@@ -248,16 +243,13 @@ namespace App.Tests
             Assert.False(Shown("Canvas/NoPassBoxView"));
         }
 
-        // ---------- games (no opener in the project: created here as their view would be) ----------
+        // ---------- games (no opener in the project: started as the example starts them) ----------
 
         [Fact]
         public void SpellingTilesHideOnARightLetterAndStayOnAWrongOne()
         {
             Start(GlobalVars.SCANNER_SCENE);
-            var game = new GameObject("Spell");
-            game.SetActive(false);
-            game.AddComponent<SpellWordView>().Word = "cat";
-            game.SetActive(true);
+            Player.Call("new GameObject('Spell').AddComponent<SpellWordView>().Word = 'cat'");
             Run(0.1f);
             Assert.Equal("UIImage/Letter/a", Sprite("Spell/SelectWord/Item0"));
             Tap("Spell/SelectWord/Item0");
@@ -274,29 +266,21 @@ namespace App.Tests
         public void DragCardSnapsBackFromFarLocksWhenNearAndCountsEachCardOnce()
         {
             StartBook(1);
-            var cards = new List<DragCard>
-            {
-                new DragCard { x = 0, y = 0, endX = 0, endY = 200, dis = 50, audio = "p0.mp3" },
-                new DragCard { x = 100, y = 0, endX = 100, endY = 200, dis = 50, audio = "p0.mp3" },
-            };
-            var parent = new GameObject("Cards").transform;
-            parent.Find("Card");
-            int completed = 0;
-            new DragCardGame(parent, cards, () => completed++);
-            Player.Drag("Cards/Card", 400);
+            const string card = "{endY:200,dis:50,audio:'p0.mp3'";
+            Player.Call("new DragCardGame('Canvas/Cards', [" + card + "}, " + card + ",x:100,endX:100}], 'all placed')");
+            Transform parent = Player.Find("Canvas/Cards").transform;
+            Player.Drag("Canvas/Cards/Card", 400);
             Assert.Equal(Vector3.zero, parent.GetChild(0).localPosition);
-            Player.Drag("Cards/Card", 190);
+            Player.Drag("Canvas/Cards/Card", 190);
             Run(0.2f);
             Assert.Equal(new Vector3(0, 200, 0), parent.GetChild(0).localPosition);
             Assert.Equal("p0.mp3", Playing);
             // The placed card is locked: dragging it again reports nothing.
-            Player.Drag("Cards/Card", 5);
-            Assert.Equal(0, completed);
+            Assert.DoesNotContain("all placed", Output(() => Player.Drag("Canvas/Cards/Card", 5)));
             Assert.Equal(new Vector3(0, 200, 0), parent.GetChild(0).localPosition);
-            Tap("Cards/Card(Clone)");
+            Tap("Canvas/Cards/Card(Clone)");
             Assert.Equal("-1", Playing);
-            Player.Drag("Cards/Card(Clone)", 210);
-            Assert.Equal(1, completed);
+            Assert.Contains("all placed", Output(() => Player.Drag("Canvas/Cards/Card(Clone)", 210)));
         }
     }
 }

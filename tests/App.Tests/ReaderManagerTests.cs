@@ -21,26 +21,6 @@ namespace App.Tests
             Start("Start");
         }
 
-        /// <summary>What the player printed (the log, the Android and Application stand-ins) while act ran.</summary>
-        static string Output(Action act)
-        {
-            TextWriter old = Console.Out;
-            var writer = new StringWriter();
-            Console.SetOut(writer);
-            try { act(); } finally { Console.SetOut(old); }
-            return writer.ToString();
-        }
-
-        /// <summary>The start of a PNG file: enough for its size.</summary>
-        static byte[] Png(int w, int h)
-        {
-            var b = new byte[33];
-            new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(b, 0);
-            BitConverter.GetBytes(w).Reverse().ToArray().CopyTo(b, 16);
-            BitConverter.GetBytes(h).Reverse().ToArray().CopyTo(b, 20);
-            return b;
-        }
-
         static string WritePackage(string bookId, string head, string file = null, byte[] bytes = null)
         {
             string dir = Directory.CreateDirectory(Path.Combine(FileManager.PackagePath, bookId)).FullName;
