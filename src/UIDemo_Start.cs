@@ -49,8 +49,12 @@ public class UIDemo_Start : MonoBehaviour
 
     private void GetContentData(JArray jarray)
     {
-        // contentObj must already hold at least as many children as the list has entries. Children
-        // beyond the list keep their previous state.
+        // contentObj must already hold at least as many children as the list has entries. Every
+        // child is hidden first, so children beyond the list don't keep the previous level's clips.
+        for (int i = 0; i < contentObj.transform.childCount; i++)
+        {
+            contentObj.transform.GetChild(i).gameObject.SetActive(false);
+        }
         for (int i=0;i<jarray.Count;i++)
         {
             Transform child = contentObj.transform.GetChild(i);

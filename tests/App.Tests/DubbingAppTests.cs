@@ -191,6 +191,13 @@ namespace App.Tests
             Run(0.5f);
             Assert.Equal("8", Sent("api/video/detail")[0].Field("video_id"));
             Assert.True(Shown(PV) && !Shown("Canvas/StartUI"), Show());
+            Tap(VI + "Return");
+            Reply("api/index", Ok(new { recomment = new { video_id = "9" }, list = new[] { Clip("9", "新") } }));
+            Tap("Canvas/StartUI/LevelBtn");
+            Run(0.5f);
+            Tap("Canvas/SelectUI/Level1/Item0");
+            Run(0.5f);
+            Assert.True(Text("Canvas/StartUI/contentObj/Item0/Name") == "新\nEN9" && !Shown("Canvas/StartUI/contentObj/Item1"), Show());
         }
 
         /// <summary>A6: the clip's info, the player and its controls.</summary>
