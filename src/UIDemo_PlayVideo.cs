@@ -255,6 +255,7 @@ public class UIDemo_PlayVideo : MonoBehaviour
             CurURL = HaveAudioURL;
             GetStarInfo(curLevelStar);
             GetDubbingStar(curLevelStar);
+            Singleton<UIDemo_DubbingListMode>.Instance.IsPlayDubbingAudio = true;
             Init();                  
         }
     }

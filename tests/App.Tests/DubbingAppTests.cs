@@ -222,6 +222,12 @@ namespace App.Tests
             touch.OnPointerUp(new PointerEventData());
             Assert.Equal(5f, player.time, 1);
             Assert.True(player.isPlaying);
+            Run(1.5f);
+            Assert.Equal(new[] { "0'6''", "0'10''" }, new[] { Text(VI + "CurTime"), Text(VI + "TotalTime") });
+            Run(5);
+            Tap(VI + "Play");
+            Run(1.5f);
+            Assert.True(player.isPlaying && Text(VI + "CurTime") == "0'1''", Text(VI + "CurTime"));
             Tap(VI + "Scale");
             Assert.False(Shown(PV + "Obj"));
             Tap(VI + "Scale");
