@@ -81,6 +81,15 @@ public class VoidVideoPlayer : MonoBehaviour
         position = 0;
     }
 
+    /// <summary>What the SDK's exit leaves: nothing loaded, so the next Play loads and reports READY.</summary>
+    internal void Exit()
+    {
+        Stop();
+        StopAllCoroutines();
+        loading = ready = false;
+        url = loadedUrl = null;
+    }
+
     IEnumerator Load(string address)
     {
         loading = true;
@@ -127,6 +136,11 @@ public class VoidAR
 
 public class VoidARHelper
 {
-    /// <summary>Releases the SDK's video surfaces; the stand-in only says so.</summary>
-    public void VideoPlayerExit() { Debug.Log("VoidAR: video player exit"); }
+    /// <summary>Releases the SDK's video surfaces: every player is left with nothing loaded.</summary>
+    public void VideoPlayerExit()
+    {
+        Debug.Log("VoidAR: video player exit");
+        foreach (GameObject go in Player.AllGameObjects())
+            foreach (VoidVideoPlayer p in go.GetComponents<VoidVideoPlayer>()) p.Exit();
+    }
 }

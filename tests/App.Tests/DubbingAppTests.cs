@@ -400,6 +400,7 @@ namespace App.Tests
             Assert.True(Shown(Works) && !Shown(PV), Show());
             Tap(Row + "[1]/BG");
             Run(0.5f);
+            Assert.Contains("[raw mix.mp4]", Show(VI + "rawImage"));
             Tap(O3 + "Share");
             Assert.Contains("share type=3 url=http://share.example/h5 ", Log(() => Tap(PV + "ShareBG/ShareFriend")));
             Run(0.5f);
