@@ -135,6 +135,7 @@ public class UIDemo_DubbingList : MonoBehaviour {
         }
         // Skipped when nothing checked was removed, so the list count is left as it was.
         mLoopListView.SetListItemCount(DataSourceMgr.Get.TotalItemCount + 1, false);
+        mLoopListView.RefreshAllShownItem();
     }
 
     /// <summary>

@@ -375,6 +375,7 @@ namespace App.Tests
             Assert.Equal("100,101", Sent("api/user/deleteRecord")[0].Field("record_id"));
             Assert.Equal("2", Sent("api/user/recordList").Last().Field("page_no"));
             Assert.Equal(Enumerable.Range(2, 12).Select(i => "作品" + i), UIDemo_DubbingListMode.Instance.DubbingInfoList.Select(o => (string)o["video_name"]));
+            Assert.Equal(new[] { "作品2", "作品3", "作品4", "作品5", "作品6" }, RowNames());
             Tap(Works + "Edit");
             Player.Drag(Scroll, 3000);
             Assert.True(Shown(Scroll + "/Viewport/Content/ItemPrefab0(Clone)/mRoot"), Show(Scroll));
