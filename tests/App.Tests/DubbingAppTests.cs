@@ -191,6 +191,13 @@ namespace App.Tests
             Run(0.5f);
             Assert.Equal("8", Sent("api/video/detail")[0].Field("video_id"));
             Assert.True(Shown(PV) && !Shown("Canvas/StartUI"), Show());
+            Tap(VI + "Return");
+            Reply("api/index", Ok(new { recomment = new { video_id = "9" }, list = new[] { Clip("9", "新") } }));
+            Tap("Canvas/StartUI/LevelBtn");
+            Run(0.5f);
+            Tap("Canvas/SelectUI/Level1/Item0");
+            Run(0.5f);
+            Assert.True(Text("Canvas/StartUI/contentObj/Item0/Name") == "新\nEN9" && !Shown("Canvas/StartUI/contentObj/Item1"), Show());
         }
 
         /// <summary>A6: the clip's info, the player and its controls.</summary>
@@ -215,6 +222,12 @@ namespace App.Tests
             touch.OnPointerUp(new PointerEventData());
             Assert.Equal(5f, player.time, 1);
             Assert.True(player.isPlaying);
+            Run(1.5f);
+            Assert.Equal(new[] { "0'6''", "0'10''" }, new[] { Text(VI + "CurTime"), Text(VI + "TotalTime") });
+            Run(5);
+            Tap(VI + "Play");
+            Run(1.5f);
+            Assert.True(player.isPlaying && Text(VI + "CurTime") == "0'1''", Text(VI + "CurTime"));
             Tap(VI + "Scale");
             Assert.False(Shown(PV + "Obj"));
             Tap(VI + "Scale");
@@ -362,6 +375,7 @@ namespace App.Tests
             Assert.Equal("100,101", Sent("api/user/deleteRecord")[0].Field("record_id"));
             Assert.Equal("2", Sent("api/user/recordList").Last().Field("page_no"));
             Assert.Equal(Enumerable.Range(2, 12).Select(i => "作品" + i), UIDemo_DubbingListMode.Instance.DubbingInfoList.Select(o => (string)o["video_name"]));
+            Assert.Equal(new[] { "作品2", "作品3", "作品4", "作品5", "作品6" }, RowNames());
             Tap(Works + "Edit");
             Player.Drag(Scroll, 3000);
             Assert.True(Shown(Scroll + "/Viewport/Content/ItemPrefab0(Clone)/mRoot"), Show(Scroll));
@@ -387,6 +401,7 @@ namespace App.Tests
             Assert.True(Shown(Works) && !Shown(PV), Show());
             Tap(Row + "[1]/BG");
             Run(0.5f);
+            Assert.Contains("[raw mix.mp4]", Show(VI + "rawImage"));
             Tap(O3 + "Share");
             Assert.Contains("share type=3 url=http://share.example/h5 ", Log(() => Tap(PV + "ShareBG/ShareFriend")));
             Run(0.5f);
