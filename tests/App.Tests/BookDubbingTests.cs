@@ -103,6 +103,18 @@ namespace App.Tests
             Assert.Equal(new[] { "1", "2" }, Sent("api/V3/userVoice/getList").Select(r => r.Field("page_no")));
             Assert.Equal("tok", Sent("api/V3/userVoice/getList")[0].Headers["ACCESS-TOKEN"]);
 
+            Reply("api/V3/userVoice/getFileList", new { errorcode = 0, info = new { jInfo = new[] { new { url = "https://media/p0.wav" } }, icon = "https://img/c1.png", name = "Cat", title = "My reading", desc = "D", date = "2026-12-02", score = "95", star = 4 } });
+            Reply("api/V3/userVoice/getFileList@id=2", new { errorcode = 1, msg = "gone" });
+            Tap(list + "/Viewport/Content/ItemPrefab1(Clone)[1]/BG");
+            Run(0.5f);
+            Assert.False(Shown("Canvas/DubbingListDetailsView"));
+            Tap(list + "/Viewport/Content/ItemPrefab1(Clone)/BG");
+            Run(0.5f);
+            Assert.Equal(new[] { "2", "1" }, Sent("api/V3/userVoice/getFileList").Select(r => r.Field("id")));
+            Assert.True(Shown("Canvas/DubbingListDetailsView/ShareBG/ScoreBG/Star4"));
+            string details = Show("Canvas/DubbingListDetailsView");
+            Assert.True(new[] { "Icon [image c1.png]", "Text \"Cat\"", "BookName \"My reading\"", "Content \"D\"", "Date \"2026-12-02\"", "Score \"95\"", "PageNum \"0/1\"" }.All(details.Contains), details);
+
             Tap(list + "/Viewport/Content/ItemPrefab1(Clone)/Delete");
             Tap("Canvas/DubbingListView/DeletePrompt/Yes");
             Run(0.5f);
