@@ -215,6 +215,7 @@ public class DubbingListDetailsView : MonoBehaviour
     /// </summary>
     void OnClickReturn()
     {
+        AudioManager.Instance.StopAudio();
         PanelManager.Instance.DeletePanel((int)UIPanelType.DubbingListDetailsPanel);
     }
 
@@ -260,6 +261,11 @@ public class DubbingListDetailsView : MonoBehaviour
     /// </summary>
     void AudioEnd()
     {
+        // After Return the panel is gone: its page chain ends here.
+        if (this == null || !gameObject.activeInHierarchy)
+        {
+            return;
+        }
         // AudioManager calls back after the clip's length even if it was paused meanwhile: while
         // paused, or still playing after a resume, look again shortly.
         if (IsInPause || AudioManager.Instance.GetComponent<AudioSource>().isPlaying)

@@ -129,13 +129,13 @@ namespace App.Tests
         public void DetailsPlayPagesInTurnAndPauseHoldsTheSequence()
         {
             const string bg = "Canvas/DubbingListDetailsView/ShareBG/";
-            for (int i = 0; i < 2; i++) File.WriteAllBytes(Path.Combine(Replies, "p" + i + ".wav"), Wav(2));
+            for (int i = 0; i < 3; i++) File.WriteAllBytes(Path.Combine(Replies, "p" + i + ".wav"), Wav(2));
             Reply("api/V3/userVoice/getShareInfo", new { errorcode = 0, info = new { link = "https://h5/7", title = "T", desc = "D", img = "https://img/7" } });
             GlobalVars.UserDatas = new BookReader.UserData { Name = "Lily" };
             DubbingListModel.Instance.CurStarNum = 3;
             Start("Start");
             PanelManager.Instance.OpenPanel(UIPanelType.DubbingListDetailsPanel);
-            var pages = JArray.Parse("[{'url':'https://media/p0.wav'},{'url':'https://media/p1.wav'}]");
+            var pages = JArray.Parse("[{'url':'https://media/p0.wav'},{'url':'https://media/p1.wav'},{'url':'https://media/p2.wav'}]");
             ResManager.GetInstance().GetCompentForID<DubbingListDetailsView>(UIPanelType.DubbingListDetailsPanel).SetInfo(pages, 7, null, "Cat", "My reading", "Desc", "2026-12-01", "95");
             Run(0.2f);
             Assert.Contains("UserName \"Lily\"", Show(bg));
@@ -147,17 +147,21 @@ namespace App.Tests
             Tap(bg + "PauseIcon");
             Run(3);
             Assert.True(Shown(bg + "PlayIcon"), Show(bg));
-            Assert.Contains("PageNum \"1/2\"", Show(bg));
+            Assert.Contains("PageNum \"1/3\"", Show(bg));
             Tap(bg + "PlayIcon");
             Run(0.9f);
             Assert.Empty(Sent("p1.wav"));
             Run(0.4f);
             Assert.Single(Sent("p1.wav"));
-            Assert.Contains("PageNum \"2/2\"", Show(bg));
+            Assert.Contains("PageNum \"2/3\"", Show(bg));
 
             string log = Log(() => Tap("Canvas/DubbingListDetailsView/WXCricle"));
             Assert.Contains("share type=1 url=https://h5/7 title=T desc=D image=https://img/7", log);
             Assert.Equal(new[] { 1, 1, 7 }, new[] { ShareCallManager.EnterMark, ShareCallManager.ShareType, ShareCallManager.ShareId });
+            Tap("Canvas/DubbingListDetailsView/TitleBG/Return");
+            Assert.False(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
+            Run(3);
+            Assert.Empty(Sent("p2.wav"));
         }
 
         static byte[] Wav(int seconds)
