@@ -103,6 +103,18 @@ namespace App.Tests
             Assert.Equal(new[] { "1", "2" }, Sent("api/V3/userVoice/getList").Select(r => r.Field("page_no")));
             Assert.Equal("tok", Sent("api/V3/userVoice/getList")[0].Headers["ACCESS-TOKEN"]);
 
+            Reply("api/V3/userVoice/getFileList", new { errorcode = 0, info = new { jInfo = new[] { new { url = "https://media/p0.wav" } }, icon = "https://img/c1.png", name = "Cat", title = "My reading", desc = "D", date = "2026-12-02", score = "95", star = 4 } });
+            Reply("api/V3/userVoice/getFileList@id=2", new { errorcode = 1, msg = "gone" });
+            Tap(list + "/Viewport/Content/ItemPrefab1(Clone)[1]/BG");
+            Run(0.5f);
+            Assert.False(Shown("Canvas/DubbingListDetailsView"));
+            Tap(list + "/Viewport/Content/ItemPrefab1(Clone)/BG");
+            Run(0.5f);
+            Assert.Equal(new[] { "2", "1" }, Sent("api/V3/userVoice/getFileList").Select(r => r.Field("id")));
+            Assert.True(Shown("Canvas/DubbingListDetailsView/ShareBG/ScoreBG/Star4"));
+            string details = Show("Canvas/DubbingListDetailsView");
+            Assert.True(new[] { "Icon [image c1.png]", "Text \"Cat\"", "BookName \"My reading\"", "Content \"D\"", "Date \"2026-12-02\"", "Score \"95\"", "PageNum \"0/1\"" }.All(details.Contains), details);
+
             Tap(list + "/Viewport/Content/ItemPrefab1(Clone)/Delete");
             Tap("Canvas/DubbingListView/DeletePrompt/Yes");
             Run(0.5f);
@@ -117,13 +129,13 @@ namespace App.Tests
         public void DetailsPlayPagesInTurnAndPauseHoldsTheSequence()
         {
             const string bg = "Canvas/DubbingListDetailsView/ShareBG/";
-            for (int i = 0; i < 2; i++) File.WriteAllBytes(Path.Combine(Replies, "p" + i + ".wav"), Wav(2));
+            for (int i = 0; i < 3; i++) File.WriteAllBytes(Path.Combine(Replies, "p" + i + ".wav"), Wav(2));
             Reply("api/V3/userVoice/getShareInfo", new { errorcode = 0, info = new { link = "https://h5/7", title = "T", desc = "D", img = "https://img/7" } });
             GlobalVars.UserDatas = new BookReader.UserData { Name = "Lily" };
             DubbingListModel.Instance.CurStarNum = 3;
             Start("Start");
             PanelManager.Instance.OpenPanel(UIPanelType.DubbingListDetailsPanel);
-            var pages = JArray.Parse("[{'url':'https://media/p0.wav'},{'url':'https://media/p1.wav'}]");
+            var pages = JArray.Parse("[{'url':'https://media/p0.wav'},{'url':'https://media/p1.wav'},{'url':'https://media/p2.wav'}]");
             ResManager.GetInstance().GetCompentForID<DubbingListDetailsView>(UIPanelType.DubbingListDetailsPanel).SetInfo(pages, 7, null, "Cat", "My reading", "Desc", "2026-12-01", "95");
             Run(0.2f);
             Assert.Contains("UserName \"Lily\"", Show(bg));
@@ -135,17 +147,21 @@ namespace App.Tests
             Tap(bg + "PauseIcon");
             Run(3);
             Assert.True(Shown(bg + "PlayIcon"), Show(bg));
-            Assert.Contains("PageNum \"1/2\"", Show(bg));
+            Assert.Contains("PageNum \"1/3\"", Show(bg));
             Tap(bg + "PlayIcon");
             Run(0.9f);
             Assert.Empty(Sent("p1.wav"));
             Run(0.4f);
             Assert.Single(Sent("p1.wav"));
-            Assert.Contains("PageNum \"2/2\"", Show(bg));
+            Assert.Contains("PageNum \"2/3\"", Show(bg));
 
             string log = Log(() => Tap("Canvas/DubbingListDetailsView/WXCricle"));
             Assert.Contains("share type=1 url=https://h5/7 title=T desc=D image=https://img/7", log);
             Assert.Equal(new[] { 1, 1, 7 }, new[] { ShareCallManager.EnterMark, ShareCallManager.ShareType, ShareCallManager.ShareId });
+            Tap("Canvas/DubbingListDetailsView/TitleBG/Return");
+            Assert.False(AudioManager.Instance.GetComponent<AudioSource>().isPlaying);
+            Run(3);
+            Assert.Empty(Sent("p2.wav"));
         }
 
         static byte[] Wav(int seconds)
