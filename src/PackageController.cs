@@ -92,11 +92,11 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
     }
 
     /// <summary>
-    /// 打开绘本：关闭下载界面，进AI阅读场景
+    /// 打开绘本：关闭下载界面，绘本包的feature为文字绘本时进文字阅读场景，其余进AI阅读场景
     /// </summary>
     private void OpenBook()
     {
         Singleton<PanelManager>.Instance.ClosePanel(2);
-        SingletonMonoBehaviour<MethodManager>.Instance.LoadSceneManager(GlobalVars.AI_SCENE);
+        SingletonMonoBehaviour<MethodManager>.Instance.LoadSceneManager(new BookObject(BookId).feature == GlobalVars.TEXTREAD ? GlobalVars.TextRead_SCENE : GlobalVars.AI_SCENE);
     }
 }

@@ -176,7 +176,7 @@ namespace App.Tests
         {
             Reader(0, new JArray(Book("{book_star:2}"), Book("{book_id:'102',book_feature:'normal',quality_union_lock:1,book_short_name:'Dog'}")));
             Directory.CreateDirectory(Path.Combine(FileManager.PackagePath, "101"));
-            File.WriteAllText(Path.Combine(FileManager.PackagePath, "101/data.txt"), "book version=3\n");
+            File.WriteAllText(Path.Combine(FileManager.PackagePath, "101/data.txt"), "book version=3 feature=text_read\n");
             Open(3);
             Assert.Equal("Animals", Text("Canvas/BookZIPView/TitleBG/Title"));
             Assert.Equal(("Cat", "Dog"), (Text(Tile + "0/Name"), Text(Tile + "1/Name")));
@@ -191,7 +191,7 @@ namespace App.Tests
             Run(0.2f);
             Assert.Equal("101", Sent("api/V3/readplan/checkPlanBookOnDownload")[0].Field("book_id"));
             Assert.False(Downloaded());
-            Assert.Equal(GlobalVars.AI_SCENE, GlobalVars.CurLoadScene);
+            Assert.Equal(GlobalVars.TextRead_SCENE, GlobalVars.CurLoadScene);
         }
 
         [Theory]
