@@ -3,7 +3,7 @@ using System.IO.Compression;
 using UnityEngine;
 
 /// <summary>
-/// 绘本资源包：在下载界面（面板2）显示进度下载并解压资源包，检查阅读计划后打开绘本
+/// 绘本资源包：在下载界面（面板2）显示进度下载、按MD5校验并解压资源包，检查阅读计划后打开绘本
 /// </summary>
 public class PackageController : SingletonMonoBehaviour<PackageController>
 {
@@ -58,7 +58,7 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
     }
 
     /// <summary>
-    /// 下载资源包，显示进度，解压到PackagePath/绘本ID后检查阅读计划
+    /// 下载资源包，显示进度，与DownloadModel.CurMd5校验（不符时提示重试），解压到PackagePath/绘本ID后检查阅读计划
     /// </summary>
     private void DownloadPackage()
     {
@@ -66,7 +66,14 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
         {
             if (response.isDone)
             {
-                ZipFile.ExtractToDirectory(new MemoryStream(response.getData<byte[]>()), Path.Combine(FileManager.PackagePath, BookId), true);
+                string zipPath = Path.Combine(FileManager.TempPath, BookId + ".zip");
+                FileManager.SaveFile(zipPath, response.getData<byte[]>());
+                if (!FileManager.GetMD5HashFromFile(zipPath).Equals(Singleton<DownloadModel>.Instance.CurMd5))
+                {
+                    OpenError();
+                    return;
+                }
+                ZipFile.ExtractToDirectory(zipPath, Path.Combine(FileManager.PackagePath, BookId), true);
                 GetView().ShowProgress(1);
                 CheckBook();
             }
@@ -80,6 +87,11 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
                 GetView().ShowProgressMsg(Mathf.Ceil(response.progress * 100) + "%");
             }
         });
+    }
+
+    private void OpenError()
+    {
+        Singleton<PromptModel>.Instance.OpenPromptUI(PromptType.OneBtnType, "下载失败", "下载异常，请重试", "确定", DownloadPackage);
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Security.Cryptography;
 using BookReader;
 using Newtonsoft.Json.Linq;
 using Stubs.Server;
@@ -27,7 +28,9 @@ namespace App.Tests
             return book;
         }
 
-        /// <summary>Starts the reader on a user and a series list, with the book's package and an ordinary-book plan check on the server.</summary>
+        string zipMd5;
+
+        /// <summary>Starts the reader on a user and a series list (their book_zip_hash the package's MD5), with the book's package and an ordinary-book plan check on the server.</summary>
         void Reader(int gold, JArray books = null, bool vip = false, string expired = "2999-01-01", string net = "all")
         {
             using (MemoryStream ms = new MemoryStream())
@@ -36,11 +39,13 @@ namespace App.Tests
                 using (StreamWriter w = new StreamWriter(zip.CreateEntry("data.txt").Open()))
                     w.Write("book version=3 cover=cover.png\n");
                 File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(Replies, "zips")).FullName, "101.zip"), ms.ToArray());
+                zipMd5 = Convert.ToHexString(MD5.HashData(ms.ToArray())).ToLowerInvariant();
             }
             Reply("api/V3/readplan/checkPlanBookOnDownload", Ok(new { is_book_in_plan = 0 }));
             Start("Start", 0.1f);
             GlobalVars.UserDatas = new UserData { UserGold = gold, IsVip = vip, VipExpired = expired, NetworkState = net };
             GlobalVars.bookList = books ?? new JArray(Book());
+            foreach (JToken book in GlobalVars.bookList) book["book_zip_hash"] = zipMd5;
             GlobalVars.CurLoadScene = null;
             Run(0.1f);
         }
@@ -265,9 +270,12 @@ namespace App.Tests
         {
             Reader(0);
             Reply("api/V3/readplan/checkPlanBookOnDownload", Ok(new { is_book_in_plan = inPlan, before_is_plan_open = planOpen, is_display = display, plan_info = new { plan_cover = "https://media.app.example/covers/p.png", plan_id = 7 } }));
-            Directory.CreateDirectory(Path.Combine(FileManager.PackagePath, "101"));
-            File.WriteAllText(Path.Combine(FileManager.PackagePath, "101/data.txt"), "book version=3\n");
+            Singleton<DownloadModel>.Instance.CurMd5 = "bad";
             PackageController.Instance.SelectBook(Zip, "101", "The Cat", "3", false);
+            Run(0.1f);
+            Assert.True(Text("Canvas/PromptUI/Content") == "下载异常，请重试" && !File.Exists(Path.Combine(FileManager.PackagePath, "101/data.txt")));
+            Singleton<DownloadModel>.Instance.CurMd5 = zipMd5;
+            Tap("Canvas/PromptUI/LeftBtn");
             Run(0.1f);
             Assert.Equal(cover, Shown("Canvas/CoverUI"));
             Assert.Equal(inPlan == 1 ? BookType.ReadPlanBook : BookType.OrdinaryBook, Singleton<BuyBookZIPModel>.Instance.bookType);
