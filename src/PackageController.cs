@@ -75,6 +75,7 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
                 }
                 ZipFile.ExtractToDirectory(zipPath, Path.Combine(FileManager.PackagePath, BookId), true);
                 GetView().ShowProgress(1);
+                GetView().ShowProgressMsg("下载完成");
                 CheckBook();
             }
             else if (!string.IsNullOrEmpty(response.ErrorText))

@@ -278,6 +278,7 @@ namespace App.Tests
             Tap("Canvas/PromptUI/LeftBtn");
             Run(0.1f);
             Assert.Equal(cover, Shown("Canvas/CoverUI"));
+            Assert.Equal(cover, Shown("Canvas/DownLoadView") && Text("Canvas/DownLoadView/ProcessBG/Process") == "下载完成");
             Assert.Equal(inPlan == 1 ? BookType.ReadPlanBook : BookType.OrdinaryBook, Singleton<BuyBookZIPModel>.Instance.bookType);
             Assert.Equal(cover, GlobalVars.CurLoadScene != GlobalVars.AI_SCENE);
             Run(3);
