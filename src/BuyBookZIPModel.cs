@@ -47,8 +47,8 @@ public class BuyBookZIPModel : Singleton<BuyBookZIPModel>
 			//判断是否vip限制
 			if (Info ["only_vip"].Value<int> () == 1) {
 				Singleton<UserDataManageModel>.Instance.Book_UserData15 ();
-				//如果现在是vip
-				if (GlobalVars.UserDatas.IsVip) {
+				//如果现在是vip且未到期
+				if (GlobalVars.UserDatas.IsVip && !GlobalVars.UserDatas.VipIsOverdue) {
 						downloadCallBack ();
 				} else {
 

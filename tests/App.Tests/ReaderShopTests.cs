@@ -230,6 +230,8 @@ namespace App.Tests
             Reader(50, null, true, "2020-09-01 12:00:00");
             GlobalVars.BookId = "101";
             bool downloaded = false;
+            Singleton<BuyBookZIPModel>.Instance.BuyBookZIP(Book("{only_vip:1}"), () => downloaded = true, true);
+            Run(0.1f);
             Singleton<BuyBookZIPModel>.Instance.BuyBookZIP(Book("{book_price:8,vipfree:0}"), () => downloaded = true, true);
             Assert.Equal("您的会员已于2020-09-01到期,\n使用8鹿币购买此资源包或续费.", Text("Canvas/PromptUI/Content"));
             Assert.False(downloaded);
