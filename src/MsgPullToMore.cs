@@ -53,8 +53,12 @@ public class MsgPullToMore : MonoBehaviour
             UpdateLoadingTip(item);
             return item;
         }
-        // Until the data has arrived, real rows return null.
+        // Until the data has arrived, and for an index beyond MsgInfoList, real rows return null.
         if (!familyMsgView.IsGetData)
+        {
+            return item;
+        }
+        if (Singleton<FamilyMsgModel>.Instance.MsgInfoList.Count < index + 1)
         {
             return item;
         }

@@ -209,6 +209,9 @@ namespace App.Tests
             Player.Drag("Canvas/FamilyMsgView/ScrollView_TopToBottom", 150);
             Run(2);
             Assert.Contains("ContentDesc \"message 26\"", Show("Canvas/FamilyMsgView"));
+            Player.Drag("Canvas/FamilyMsgView/ScrollView_TopToBottom", 150);
+            Run(2);
+            Assert.Equal(5, Show("Canvas/FamilyMsgView").Split("<FamilyMsgItem>").Length - 1);
             Assert.Equal(new[] { "-1", "28", "26" }, Sent("api/V3/family/getUserNotification").Select(r => r.Field("notify_id")));
         }
 
