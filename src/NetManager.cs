@@ -989,6 +989,21 @@ public class NetManager : SingletonMonoBehaviour<NetManager>
     }
 
     /// <summary>
+    /// 用户行为统计上报
+    /// </summary>
+    public void SendStatisticsToServer(string eventId)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("event_id", eventId);
+
+        var headers = new Dictionary<string, string>(form.headers);
+        headers.Add(GlobalVars.TokenParam, GlobalVars.AUTH_TOKEN);
+        headers.Add(GlobalVars.LanuageParam, Localization.Instance.CurrentLanguage);
+
+        StartCoroutine(WWWManager.Instance.FastWWW(GlobalVars.NEWSTATISTICSURL, headers, form.data, null));
+    }
+
+    /// <summary>
     ///  读完绘本最后的大奖
     /// </summary>
     public void GetReadEndAwardToServer(Action<string> callBack)

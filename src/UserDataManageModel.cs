@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 用户行为统计：购书流程与阅读树的埋点事件（没有上报行为数据的接口，记到日志）
+/// 用户行为统计：购书流程与阅读树的埋点事件，记到日志并上报统计接口（GlobalVars.NEWSTATISTICSURL）
 /// </summary>
 public class UserDataManageModel : Singleton<UserDataManageModel>
 {
@@ -88,5 +88,6 @@ public class UserDataManageModel : Singleton<UserDataManageModel>
     private void Report(string eventId, string desc)
     {
         Debug.Log("用户行为统计：" + eventId + " " + desc);
+        SingletonMonoBehaviour<NetManager>.Instance.SendStatisticsToServer(eventId);
     }
 }

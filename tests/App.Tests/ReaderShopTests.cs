@@ -232,6 +232,7 @@ namespace App.Tests
             bool downloaded = false;
             Singleton<BuyBookZIPModel>.Instance.BuyBookZIP(Book("{only_vip:1}"), () => downloaded = true, true);
             Run(0.1f);
+            Assert.Equal("Book_UserData15", Sent("api/V3/app/appStatistics")[0].Field("event_id"));
             Singleton<BuyBookZIPModel>.Instance.BuyBookZIP(Book("{book_price:8,vipfree:0}"), () => downloaded = true, true);
             Assert.Equal("您的会员已于2020-09-01到期,\n使用8鹿币购买此资源包或续费.", Text("Canvas/PromptUI/Content"));
             Assert.False(downloaded);
