@@ -3,7 +3,7 @@ using System.IO.Compression;
 using UnityEngine;
 
 /// <summary>
-/// 绘本资源包：在下载界面（面板2）显示进度下载并解压资源包，检查阅读计划后打开绘本
+/// 绘本资源包：在下载界面（面板2）显示进度下载、按MD5校验并解压资源包，检查阅读计划后打开绘本
 /// </summary>
 public class PackageController : SingletonMonoBehaviour<PackageController>
 {
@@ -58,7 +58,7 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
     }
 
     /// <summary>
-    /// 下载资源包，显示进度，解压到PackagePath/绘本ID后检查阅读计划
+    /// 下载资源包，显示进度，与DownloadModel.CurMd5校验（不符时提示重试），解压到PackagePath/绘本ID后检查阅读计划
     /// </summary>
     private void DownloadPackage()
     {
@@ -66,8 +66,16 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
         {
             if (response.isDone)
             {
-                ZipFile.ExtractToDirectory(new MemoryStream(response.getData<byte[]>()), Path.Combine(FileManager.PackagePath, BookId), true);
+                string zipPath = Path.Combine(FileManager.TempPath, BookId + ".zip");
+                FileManager.SaveFile(zipPath, response.getData<byte[]>());
+                if (!FileManager.GetMD5HashFromFile(zipPath).Equals(Singleton<DownloadModel>.Instance.CurMd5))
+                {
+                    OpenError();
+                    return;
+                }
+                ZipFile.ExtractToDirectory(zipPath, Path.Combine(FileManager.PackagePath, BookId), true);
                 GetView().ShowProgress(1);
+                GetView().ShowProgressMsg("下载完成");
                 CheckBook();
             }
             else if (!string.IsNullOrEmpty(response.ErrorText))
@@ -82,6 +90,11 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
         });
     }
 
+    private void OpenError()
+    {
+        Singleton<PromptModel>.Instance.OpenPromptUI(PromptType.OneBtnType, "下载失败", "下载异常，请重试", "确定", DownloadPackage);
+    }
+
     /// <summary>
     /// 由服务器检查绘本是否在阅读计划里（计划绘本可能先显示计划封面），之后打开绘本
     /// </summary>
@@ -92,11 +105,11 @@ public class PackageController : SingletonMonoBehaviour<PackageController>
     }
 
     /// <summary>
-    /// 打开绘本：关闭下载界面，进AI阅读场景
+    /// 打开绘本：关闭下载界面，绘本包的feature为文字绘本时进文字阅读场景，其余进AI阅读场景
     /// </summary>
     private void OpenBook()
     {
         Singleton<PanelManager>.Instance.ClosePanel(2);
-        SingletonMonoBehaviour<MethodManager>.Instance.LoadSceneManager(GlobalVars.AI_SCENE);
+        SingletonMonoBehaviour<MethodManager>.Instance.LoadSceneManager(new BookObject(BookId).feature == GlobalVars.TEXTREAD ? GlobalVars.TextRead_SCENE : GlobalVars.AI_SCENE);
     }
 }

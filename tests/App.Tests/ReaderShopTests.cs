@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Security.Cryptography;
 using BookReader;
 using Newtonsoft.Json.Linq;
 using Stubs.Server;
@@ -27,7 +28,9 @@ namespace App.Tests
             return book;
         }
 
-        /// <summary>Starts the reader on a user, no newer version and a series list, with the book's package and an ordinary-book plan check on the server.</summary>
+        string zipMd5;
+
+        /// <summary>Starts the reader on a user, no newer version and a series list (their book_zip_hash the package's MD5), with the book's package and an ordinary-book plan check on the server.</summary>
         void Reader(int gold, JArray books = null, bool vip = false, string expired = "2999-01-01", string net = "all")
         {
             using (MemoryStream ms = new MemoryStream())
@@ -36,12 +39,14 @@ namespace App.Tests
                 using (StreamWriter w = new StreamWriter(zip.CreateEntry("data.txt").Open()))
                     w.Write("book version=3 cover=cover.png\n");
                 File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(Replies, "zips")).FullName, "101.zip"), ms.ToArray());
+                zipMd5 = Convert.ToHexString(MD5.HashData(ms.ToArray())).ToLowerInvariant();
             }
             Reply("api/V3/readplan/checkPlanBookOnDownload", Ok(new { is_book_in_plan = 0 }));
             Reply("api/v1/initUserData", Ok(new UserData { UserGold = gold, IsVip = vip, VipExpired = expired, NetworkState = net }));
             Reply("api/V3/app/checkUpgrade", Ok(new { }));
             Start("Start", 0.1f);
             GlobalVars.bookList = books ?? new JArray(Book());
+            foreach (JToken book in GlobalVars.bookList) book["book_zip_hash"] = zipMd5;
             GlobalVars.CurLoadScene = null;
             Run(0.1f);
         }
@@ -177,7 +182,7 @@ namespace App.Tests
         {
             Reader(0, new JArray(Book("{book_star:2}"), Book("{book_id:'102',book_feature:'normal',quality_union_lock:1,book_short_name:'Dog'}")));
             Directory.CreateDirectory(Path.Combine(FileManager.PackagePath, "101"));
-            File.WriteAllText(Path.Combine(FileManager.PackagePath, "101/data.txt"), "book version=3\n");
+            File.WriteAllText(Path.Combine(FileManager.PackagePath, "101/data.txt"), "book version=3 feature=text_read\n");
             Open(3);
             Assert.Equal("Animals", Text("Canvas/BookZIPView/TitleBG/Title"));
             Assert.Equal(("Cat", "Dog"), (Text(Tile + "0/Name"), Text(Tile + "1/Name")));
@@ -192,7 +197,7 @@ namespace App.Tests
             Run(0.2f);
             Assert.Equal("101", Sent("api/V3/readplan/checkPlanBookOnDownload")[0].Field("book_id"));
             Assert.False(Downloaded());
-            Assert.Equal(GlobalVars.AI_SCENE, GlobalVars.CurLoadScene);
+            Assert.Equal(GlobalVars.TextRead_SCENE, GlobalVars.CurLoadScene);
         }
 
         [Theory]
@@ -226,6 +231,9 @@ namespace App.Tests
             Reader(50, null, true, "2020-09-01 12:00:00");
             GlobalVars.BookId = "101";
             bool downloaded = false;
+            Singleton<BuyBookZIPModel>.Instance.BuyBookZIP(Book("{only_vip:1}"), () => downloaded = true, true);
+            Run(0.1f);
+            Assert.Equal("Book_UserData15", Sent("api/V3/app/appStatistics")[0].Field("event_id"));
             Singleton<BuyBookZIPModel>.Instance.BuyBookZIP(Book("{book_price:8,vipfree:0}"), () => downloaded = true, true);
             Assert.Equal("您的会员已于2020-09-01到期,\n使用8鹿币购买此资源包或续费.", Text("Canvas/PromptUI/Content"));
             Assert.False(downloaded);
@@ -266,11 +274,15 @@ namespace App.Tests
         {
             Reader(0);
             Reply("api/V3/readplan/checkPlanBookOnDownload", Ok(new { is_book_in_plan = inPlan, before_is_plan_open = planOpen, is_display = display, plan_info = new { plan_cover = "https://media.app.example/covers/p.png", plan_id = 7 } }));
-            Directory.CreateDirectory(Path.Combine(FileManager.PackagePath, "101"));
-            File.WriteAllText(Path.Combine(FileManager.PackagePath, "101/data.txt"), "book version=3\n");
+            Singleton<DownloadModel>.Instance.CurMd5 = "bad";
             PackageController.Instance.SelectBook(Zip, "101", "The Cat", "3", false);
             Run(0.1f);
+            Assert.True(Text("Canvas/PromptUI/Content") == "下载异常，请重试" && !File.Exists(Path.Combine(FileManager.PackagePath, "101/data.txt")));
+            Singleton<DownloadModel>.Instance.CurMd5 = zipMd5;
+            Tap("Canvas/PromptUI/LeftBtn");
+            Run(0.1f);
             Assert.Equal(cover, Shown("Canvas/CoverUI"));
+            Assert.Equal(cover, Shown("Canvas/DownLoadView") && Text("Canvas/DownLoadView/ProcessBG/Process") == "下载完成");
             Assert.Equal(inPlan == 1 ? BookType.ReadPlanBook : BookType.OrdinaryBook, Singleton<BuyBookZIPModel>.Instance.bookType);
             Assert.Equal(cover, GlobalVars.CurLoadScene != GlobalVars.AI_SCENE);
             Run(3);
