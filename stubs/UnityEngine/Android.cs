@@ -1,6 +1,6 @@
 // A plain stand-in for the phone's Android runtime (AndroidJavaClass, AndroidJavaObject): each call
-// prints its class, method and arguments and returns a stand-in object (a string result is the
-// member's name, a value result the type's default), so code that calls Android runs to its end.
+// prints its class, method and arguments and returns a stand-in object (any other result is the
+// type's default), so code that calls Android runs to its end.
 using System;
 using System.Linq;
 
@@ -25,7 +25,6 @@ namespace UnityEngine
 
         T Result<T>(string member)
         {
-            if (typeof(T) == typeof(string)) return (T)(object)member;
             if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T))) return (T)(object)new AndroidJavaObject(className + "." + member, true);
             return default(T);
         }
