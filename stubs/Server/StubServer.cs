@@ -59,8 +59,6 @@ namespace Stubs.Server
         /// <summary>A copy of the requests received so far, oldest first.</summary>
         public List<ReceivedRequest> Requests { get { lock (received) return new List<ReceivedRequest>(received); } }
 
-        public void ClearRequests() { lock (received) received.Clear(); }
-
         public StubServer Start()
         {
             for (int attempt = 0; ; attempt++)

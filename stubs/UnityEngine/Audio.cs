@@ -109,7 +109,7 @@ namespace UnityEngine
             set { startedAt = (pausedAt >= 0 ? pausedAt : Time.time) - value; }
         }
 
-        /// <summary>On a paused source Play goes on from where it was paused, as UnPause does.</summary>
+        /// <summary>On a paused source Play goes on from where it was paused.</summary>
         public void Play()
         {
             if (playing && pausedAt >= 0) startedAt += Time.time - pausedAt;
@@ -123,12 +123,6 @@ namespace UnityEngine
 
         public void Pause() { if (playing && pausedAt < 0) pausedAt = Time.time; }
 
-        public void UnPause()
-        {
-            if (pausedAt < 0) return;
-            startedAt += Time.time - pausedAt;
-            pausedAt = -1;
-        }
 
     }
 

@@ -1,6 +1,6 @@
 // Stand-ins for Unity's coroutines and yield instructions: a routine runs to its first yield when
-// started, then resumes each frame once what it waits for is done (the next frame, game or real
-// seconds, the end of the frame, a condition, a WWW, a nested routine); it stops with its object.
+// started, then resumes each frame once what it waits for is done (the next frame, game seconds, a
+// WWW, a nested routine); it stops with its object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,38 +25,6 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     internal static class Coroutines
@@ -103,14 +71,11 @@ namespace UnityEngine
                 object y = top.Current;
                 switch (y)
                 {
-                    case IEnumerator nested when !(y is CustomYieldInstruction):
+                    case IEnumerator nested:
                         co.stack.Push(nested);
                         continue;
                     case WaitForSeconds w:
                         co.resumeAt = Time.time + w.seconds;
-                        break;
-                    case WaitForSecondsRealtime w:
-                        co.resumeAt = Time.realtimeSinceStartup + w.seconds;
                         break;
                 }
                 co.waiting = y ?? Next;
@@ -127,44 +92,29 @@ namespace UnityEngine
             running.Remove(co);
         }
 
-        static bool Ready(Coroutine co, bool endOfFrame)
+        static bool Ready(Coroutine co)
         {
-            object w = co.waiting;
-            if (w is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
-            switch (w)
+            switch (co.waiting)
             {
                 case WaitForSeconds _: return Time.time + 1e-4f >= co.resumeAt;
-                case WaitForSecondsRealtime _: return Time.realtimeSinceStartup + 1e-4f >= co.resumeAt;
-                case CustomYieldInstruction c: return !c.keepWaiting;
                 case Coroutine c: return c.done;
                 case WWW www: return www.isDone;
                 default: return co.sinceFrame < Time.frameCount;
             }
         }
 
-        internal static void Step(bool endOfFrame)
+        internal static void Step()
         {
             foreach (Coroutine co in running.ToList())
             {
                 if (!Alive(co)) { Finish(co); continue; }
-                if (Ready(co, endOfFrame)) Advance(co);
+                if (Ready(co)) Advance(co);
             }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in running.Where(c => c.owner == owner && c.routine == routine).ToList()) Finish(co);
         }
 
         internal static void Stop(MonoBehaviour owner, Coroutine routine)
         {
             if (routine != null && running.Contains(routine)) Finish(routine);
-        }
-
-        internal static void StopByName(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine co in running.Where(c => c.owner == owner && c.routine.GetType().Name.Contains("<" + name + ">")).ToList()) Finish(co);
         }
 
         internal static void StopAll(MonoBehaviour owner)

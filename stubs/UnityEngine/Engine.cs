@@ -35,7 +35,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
     }
@@ -62,9 +61,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         public static string persistentDataPath { get { return Folder("persistent"); } }
         public static string streamingAssetsPath { get { return Folder("streaming"); } }
-        public static string temporaryCachePath { get { return Folder("cache"); } }
         public static string identifier { get { return "com.example.app"; } }
-        public static string version { get { return "1.0"; } }
 
         /// <summary>Set by the host (net on|off).</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -123,15 +120,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute

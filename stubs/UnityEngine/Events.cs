@@ -9,17 +9,14 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public abstract int GetPersistentEventCount();
     }
 
     public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction l in listeners.ToArray()) l(); }
-        public override int GetPersistentEventCount() { return 0; }
         internal int Count { get { return listeners.Count; } }
     }
 
@@ -27,9 +24,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToArray()) l(arg0); }
-        public override int GetPersistentEventCount() { return 0; }
     }
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
         static string pendingScene;
         static readonly HashSet<Assembly> booted = new HashSet<Assembly>();
 
-        class InvokeEntry { public MonoBehaviour target; public string method; public float at; public float repeat; }
+        class InvokeEntry { public MonoBehaviour target; public string method; public float at; }
 
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) { roots.Remove(go); }
@@ -195,7 +195,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 Coroutines.StopAll(mb);
-                CancelInvoke(mb, null);
+                invokes.RemoveAll(i => i.target == mb);
             }
             if (c is Behaviour b && b.awoken && !c.destroyed) Message(c, "OnDestroy");
             c.destroyed = true;
@@ -203,17 +203,10 @@ namespace UnityEngine
 
         // ---------- invoke ----------
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
-            invokes.Add(new InvokeEntry { target = target, method = method, at = Time.time + delay, repeat = repeat });
+            invokes.Add(new InvokeEntry { target = target, method = method, at = Time.time + delay });
         }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) { return invokes.Any(i => i.target == target && i.method == method); }
 
         // ---------- frames ----------
 
@@ -232,15 +225,13 @@ namespace UnityEngine
                 RunStarts();
                 foreach (InvokeEntry i in invokes.Where(i => i.at <= Time.time + 1e-4f).ToList())
                 {
-                    if (i.repeat < 0) invokes.Remove(i);
-                    else i.at += Math.Max(i.repeat, FrameStep);
+                    invokes.Remove(i);
                     if (i.target) Message(i.target, i.method);
                 }
                 ForLive("Update");
                 FrameUpdated?.Invoke();
-                Coroutines.Step(false);
+                Coroutines.Step();
                 ForLive("LateUpdate");
-                Coroutines.Step(true);
                 foreach (var d in destroyQueue.Where(d => d.at <= Time.time + 1e-4f).ToList())
                 {
                     destroyQueue.Remove(d);

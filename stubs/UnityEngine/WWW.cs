@@ -18,7 +18,7 @@ namespace UnityEngine
         static readonly List<WWW> pending = new List<WWW>();
         const int WaitMilliseconds = 10000;
 
-        readonly Task<(int status, byte[] body, string error, Dictionary<string, string> headers)> task;
+        readonly Task<(int status, byte[] body, string error)> task;
         byte[] body = new byte[0];
         string failure;
         bool done;
@@ -47,19 +47,18 @@ namespace UnityEngine
             return Settings.Get("STUB_SERVER", "http://127.0.0.1:8090").TrimEnd('/') + uri.PathAndQuery;
         }
 
-        static async Task<(int, byte[], string, Dictionary<string, string>)> Send(string url, byte[] postData, Dictionary<string, string> headers)
+        static async Task<(int, byte[], string)> Send(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            var responseHeaders = new Dictionary<string, string>();
             try
             {
                 if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 {
                     string path = Uri.UnescapeDataString(url.Substring(7));
-                    if (!File.Exists(path)) return (404, new byte[0], "Couldn't open file " + path, responseHeaders);
-                    return (200, File.ReadAllBytes(path), null, responseHeaders);
+                    if (!File.Exists(path)) return (404, new byte[0], "Couldn't open file " + path);
+                    return (200, File.ReadAllBytes(path), null);
                 }
                 if (Application.internetReachability == NetworkReachability.NotReachable)
-                    return (0, new byte[0], "Cannot resolve destination host", responseHeaders);
+                    return (0, new byte[0], "Cannot resolve destination host");
                 var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, Route(url));
                 if (postData != null) request.Content = new ByteArrayContent(postData);
                 foreach (var h in headers ?? new Dictionary<string, string>())
@@ -73,15 +72,14 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
                 {
                     byte[] bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                    foreach (var h in response.Headers.Concat(response.Content.Headers)) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                     int code = (int)response.StatusCode;
                     string error = code >= 400 ? code + " " + response.ReasonPhrase : null;
-                    return (code, bytes, error, responseHeaders);
+                    return (code, bytes, error);
                 }
             }
             catch (Exception e)
             {
-                return (0, new byte[0], e.GetBaseException().Message, responseHeaders);
+                return (0, new byte[0], e.GetBaseException().Message);
             }
         }
 
@@ -98,7 +96,6 @@ namespace UnityEngine
                 var r = w.task.Result;
                 w.body = r.body;
                 w.failure = r.error;
-                w.responseHeaders = r.headers;
                 w.done = true;
             }
         }
@@ -108,7 +105,6 @@ namespace UnityEngine
         public string error { get { return done ? failure : null; } }
         public byte[] bytes { get { return done ? body : new byte[0]; } }
         public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
-        public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
         public Texture2D texture
         {
