@@ -32,16 +32,6 @@ namespace App.Tests
             Run(0.2f);
         }
 
-        /// <summary>What the program printed (the share SDK stand-in prints the share) while it ran.</summary>
-        static string Log(Action action)
-        {
-            TextWriter old = Console.Out;
-            var log = new StringWriter();
-            Console.SetOut(log);
-            try { action(); } finally { Console.SetOut(old); }
-            return log.ToString();
-        }
-
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -75,7 +65,7 @@ namespace App.Tests
             Start("Start");
             Book(1);
             RecordPage(0);
-            string log = Log(() => Tap(Rec + "Share"));
+            string log = Output(() => Tap(Rec + "Share"));
             Assert.Contains("share type=1 url=https://share/b1", log);
             Assert.Contains("Share [button disabled]", Show(Rec + "Share"));
             Player.UnitySendMessage("WXConnector", "shareCallback", "0");
@@ -155,7 +145,7 @@ namespace App.Tests
             Assert.Single(Sent("p1.wav"));
             Assert.Contains("PageNum \"2/3\"", Show(bg));
 
-            string log = Log(() => Tap("Canvas/DubbingListDetailsView/WXCricle"));
+            string log = Output(() => Tap("Canvas/DubbingListDetailsView/WXCricle"));
             Assert.Contains("share type=1 url=https://h5/7 title=T desc=D image=https://img/7", log);
             Assert.Equal(new[] { 1, 1, 7 }, new[] { ShareCallManager.EnterMark, ShareCallManager.ShareType, ShareCallManager.ShareId });
             Tap("Canvas/DubbingListDetailsView/TitleBG/Return");

@@ -18,16 +18,6 @@ namespace App.Tests
 
         static string Text(string path) { return Player.Find(path).GetComponent<Text>().text; }
 
-        /// <summary>What the console printed while the action ran (the stand-ins of the phone's SDKs print what they get).</summary>
-        static string Log(Action action)
-        {
-            var writer = new StringWriter();
-            TextWriter old = Console.Out;
-            Console.SetOut(writer);
-            try { action(); } finally { Console.SetOut(old); }
-            return writer.ToString();
-        }
-
         void Raw(string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(Replies, path)));
@@ -255,7 +245,7 @@ namespace App.Tests
             Assert.False(Player.Find(O2 + "LookDubbing").GetComponent<Button>().interactable);
             Tap(Line + "0/Play");
             Assert.True(Shown(Line + "0/Play/Pause"));
-            Assert.Contains("RecognizeVoice: playback stopped", Log(() => Tap(Line + "0/Play/Pause")));
+            Assert.Contains("RecognizeVoice: playback stopped", Output(() => Tap(Line + "0/Play/Pause")));
             Tap(O2 + "DubbingReturn");
             Assert.True(Shown(PV + "PromptObj"), Show());
             Tap(PV + "PromptObj/PromptContinue");
@@ -328,7 +318,7 @@ namespace App.Tests
                 Assert.True(Shown("Canvas/Register") && !Shown(PV), Show());
                 return;
             }
-            string log = Log(() => { Tap(PV + "ShareBG/ShareFriendCycle"); Run(0.5f); });
+            string log = Output(() => { Tap(PV + "ShareBG/ShareFriendCycle"); Run(0.5f); });
             Assert.Equal(new[] { "8", "70" }, new[] { Sent("api/video/dubbingUpload")[0].Field("video_id"), Sent("api/video/dubbingUpload")[0].Field("score") });
             Assert.Contains("share type=1 url=http://share.example/w/9 ", log);
             Assert.True(Shown("Canvas/StartUI") && !Shown(PV), Show());
@@ -403,7 +393,7 @@ namespace App.Tests
             Run(0.5f);
             Assert.Contains("[raw mix.mp4]", Show(VI + "rawImage"));
             Tap(O3 + "Share");
-            Assert.Contains("share type=3 url=http://share.example/h5 ", Log(() => Tap(PV + "ShareBG/ShareFriend")));
+            Assert.Contains("share type=3 url=http://share.example/h5 ", Output(() => Tap(PV + "ShareBG/ShareFriend")));
             Run(0.5f);
             Tap("Canvas/StartUI/contentObj/Item0");
             Run(0.5f);

@@ -90,13 +90,14 @@ namespace App.Tests
             return writer.ToString();
         }
 
-        /// <summary>The start of a PNG file: its signature and IHDR size, all the texture stand-in reads.</summary>
-        protected static byte[] Png(int w, int h)
+        /// <summary>Writes the start of a PNG file: its signature and IHDR size, all the texture stand-in reads.</summary>
+        protected static void Png(string file, int w, int h)
         {
             byte[] png = new byte[24];
             new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52 }.CopyTo(png, 0);
             png[18] = (byte)(w >> 8); png[19] = (byte)w; png[22] = (byte)(h >> 8); png[23] = (byte)h;
-            return png;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllBytes(file, png);
         }
 
         /// <summary>The requests the server received for a path, oldest first.</summary>

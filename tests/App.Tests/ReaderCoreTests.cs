@@ -130,9 +130,8 @@ namespace App.Tests
                 user_head_url:'',user_nickname:'Lily',game_pass:1,other_user_list:[{level_no:'2',user_nickname:'Tom'}],
                 level_list:[{level_no:'1',pos_x:100,pos_y:2800},{level_no:'2',pos_x:300,pos_y:2400},{level_no:'3',pos_x:500,pos_y:1500}]}")));
             Reply("api/V2/game/getUserDress", dress ?? "{errorcode:0,msg:'ok',info:[{body_part:'hat',spine_name:'red_hat'}]}");
-            Directory.CreateDirectory(Path.Combine(Replies, "img"));
-            File.WriteAllBytes(Path.Combine(Replies, "img", "map.png"), Png(768, 40));
-            File.WriteAllBytes(Path.Combine(Replies, "img", "hat.png"), Png(64, 48));
+            Png(Path.Combine(Replies, "img/map.png"), 768, 40);
+            Png(Path.Combine(Replies, "img/hat.png"), 64, 48);
             Singleton<BuyBookZIPModel>.Instance.CurPlanBookInfo = JObject.Parse("{plan_info:{plan_id:'7'}}");
             Singleton<MapModel>.Instance.CurGameId = "7";
             Start(scene, 2);
@@ -230,8 +229,7 @@ namespace App.Tests
         [Fact]
         public void NoPassPanelShowsEachBoxIconAndContinueCloses()
         {
-            Directory.CreateDirectory(Path.Combine(Replies, "img"));
-            File.WriteAllBytes(Path.Combine(Replies, "img", "box.png"), Png(64, 48));
+            Png(Path.Combine(Replies, "img/box.png"), 64, 48);
             Start(GlobalVars.SCANNER_SCENE);
             PanelManager.Instance.OpenPanel(UIPanelType.NoPassPanel);
             ResManager.GetInstance().GetCompentForID<NoPassBoxView>(UIPanelType.NoPassPanel).ShowNoPassInfo(JArray.Parse("[{prop_icon:'http://media.app.example/img/box.png'}]"));

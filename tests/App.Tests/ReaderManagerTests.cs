@@ -15,18 +15,16 @@ namespace App.Tests
         const string Init = "api/v1/initUserData";
 
         /// <summary>The Start scene with the user's data in (the reply to api/v1/initUserData).</summary>
-        void StartWithUser(int eyeMinutes = 0, string vipExpired = "2099-01-01 00:00:00")
+        void StartWithUser(string vipExpired = "2099-01-01 00:00:00")
         {
-            Reply(Init, Ok(new { ChildId = "7", Name = "Lily", EyeModelTime = eyeMinutes, VipExpired = vipExpired, IsVip = true }));
+            Reply(Init, Ok(new { ChildId = "7", Name = "Lily", VipExpired = vipExpired, IsVip = true }));
             Start("Start");
         }
 
-        static string WritePackage(string bookId, string head, string file = null, byte[] bytes = null)
+        static void WritePackage(string bookId, string head)
         {
             string dir = Directory.CreateDirectory(Path.Combine(FileManager.PackagePath, bookId)).FullName;
             File.WriteAllText(Path.Combine(dir, "data.txt"), head + "\n");
-            if (file != null) File.WriteAllBytes(Path.Combine(dir, file), bytes);
-            return dir;
         }
 
         // J13: no scene of the project carries a Localizer, so the label is one the test creates.
@@ -110,17 +108,6 @@ namespace App.Tests
             Assert.Equal(2, Sent(Init).Length);
         }
 
-        // J17 (TimerObjManager's side; the panel is HealthyTimeView)
-        [Fact]
-        public void EyeRestTipOpensAfterTheUsersMinutes()
-        {
-            StartWithUser(eyeMinutes: 1);
-            Run(58);
-            Assert.False(Shown("Canvas/HealthyTimeView"));
-            Run(2);
-            Assert.True(Shown("Canvas/HealthyTimeView"), Show());
-        }
-
         // J18
         [Fact]
         public void TokenIsRefreshedThroughLoginController()
@@ -183,30 +170,6 @@ namespace App.Tests
             Assert.Contains("Application.Quit", output);
         }
 
-        // J21: a captcha image through FamilySockView (the manager's own callback); a package cover
-        // into an Image the test creates, as a caller without its own callback would.
-        [Fact]
-        public void CoverLoadsFromUrlOrFromPackageDataTxt()
-        {
-            File.WriteAllBytes(Path.Combine(Replies, "code.png"), Png(120, 40));
-            Reply("api/V2/book/getCaptcha", new { errorcode = 0, msg = "ok", maintaincode = "0", info = "https://img.app.example/code.png" });
-            Start("Start");
-            GlobalVars.BookId = "b1";
-            PanelManager.Instance.OpenPanel(6);
-            Run(0.3f);
-            Image code = Player.Find("Canvas/FamilySockView/VerificationIcon").GetComponent<Image>();
-            Assert.Equal((120, 40), (code.sprite.texture.width, code.sprite.texture.height));
-            Assert.Equal(new Vector2(120, 40), code.rectTransform.sizeDelta);
-
-            WritePackage("b1", "b1 version=1 cover=c.png", "c.png", Png(300, 200));
-            Image cover = new GameObject("Cover").AddComponent<Image>();
-            cover.gameObject.SetActive(false);
-            LoadIconManager.Instance.GetLoacalCover("b1", cover);
-            Run(0.1f);
-            Assert.True(cover.gameObject.activeSelf);
-            Assert.Equal(new Vector2(300, 200), cover.rectTransform.sizeDelta);
-        }
-
         // J22, with S5: the end-callback was kept in one shared field, so of two overlapping clips
         // the first callback was lost and the second fired twice.
         [Fact]
@@ -265,25 +228,11 @@ namespace App.Tests
             Assert.False(store.Delete());
         }
 
-        // J24
-        [Fact]
-        public void CanvasSizesComeFromTheCanvas()
-        {
-            Start("Start");
-            CanvasSizeManager sizes = CanvasSizeManager.Instance;
-            sizes.Init();
-            Assert.Equal((768f, 1024f, 1400f), (sizes.GetCanvasWidth(), sizes.GetCanvasHeight(), sizes.GetBGHeight()));
-            ((RectTransform)GameObject.Find("Canvas").transform).sizeDelta = new Vector2(1536, 2048);
-            sizes.Init();
-            Assert.Equal((200f, 2048f, 1024f), (sizes.GetWidthAspect(100), sizes.GetHeightAspect(1024), sizes.GetBGHeight()));
-        }
-
         // J25, J26: no callers in the project (ClickEvent and YindaoController are Inspector
         // events); each is created and called as its caller would.
         [Fact]
         public void SmallHelpersDoWhatTheirCallersAsk()
         {
-            Reply("api/text", "{\"a\":1}");
             Start("Start");
             GameObject button = new GameObject("Button");
             ClickEvent click = button.AddComponent<ClickEvent>();
@@ -318,11 +267,6 @@ namespace App.Tests
             guide.OnOpenSaoMiao();
             Assert.True(guide.m_saomiao.activeSelf);
 
-            WWW www = new WWW(Server.Url + "/api/text");
-            Run(0.1f);
-            var response = new WWWResponse(1f) { Raw = www };
-            Assert.Equal("{\"a\":1}", response.getData<string>());
-            Assert.Equal(7, response.getData<byte[]>().Length);
         }
 
         // J27

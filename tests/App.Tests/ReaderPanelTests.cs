@@ -18,14 +18,6 @@ namespace App.Tests
         static string Text(string path) { return Player.Find(path).GetComponent<Text>().text; }
         static Image Img(string path) { return Player.Find(path).GetComponent<Image>(); }
 
-        /// <summary>A PNG's signature and IHDR (all the texture stand-in reads).</summary>
-        static void Png(string file, int w, int h)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            byte[] b = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, (byte)(w >> 8), (byte)w, 0, 0, (byte)(h >> 8), (byte)h };
-            File.WriteAllBytes(file, b);
-        }
-
         static object Rows(int from, int to, Func<int, object> row) { return Enumerable.Range(from, to - from + 1).Select(row).ToArray(); }
 
         [Fact]

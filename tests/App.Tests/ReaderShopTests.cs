@@ -125,7 +125,7 @@ namespace App.Tests
         [Fact]
         public void J4_PromotionShowsIconAndButtonAndFollowsTheLink()
         {
-            File.WriteAllBytes(Path.Combine(Directory.CreateDirectory(Path.Combine(Replies, "covers")).FullName, "a.png"), Png(600, 300));
+            Png(Path.Combine(Replies, "covers/a.png"), 600, 300);
             Reader(0);
             Open(67);
             bool closed = false;
@@ -133,11 +133,7 @@ namespace App.Tests
             Run(0.2f);
             Assert.Equal("Go and see", Text("Canvas/ActivityView/Button/Text"));
             Assert.Equal(new Vector2(400, 200), Player.Find("Canvas/ActivityView/Icon").GetComponent<Image>().rectTransform.sizeDelta);
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { Tap("Canvas/ActivityView/Button"); } finally { Console.SetOut(console); }
-            Assert.Contains("Application.OpenURL: https://www.app.example/summer", log.ToString());
+            Assert.Contains("Application.OpenURL: https://www.app.example/summer", Output(() => Tap("Canvas/ActivityView/Button")));
             Run(0.1f);
             Assert.False(Shown("Canvas/ActivityView") || closed);
         }
@@ -309,14 +305,6 @@ namespace App.Tests
             Tap("Canvas/BuyDiamondsView/BuyBtn");
             Tap("Canvas/FamilyCenterView/TitleBG/Return");
             Assert.True(Shown("Canvas/FamilyBuyRecordView"));
-        }
-
-        static byte[] Png(int w, int h)
-        {
-            byte[] png = new byte[24];
-            new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52 }.CopyTo(png, 0);
-            png[18] = (byte)(w >> 8); png[19] = (byte)w; png[22] = (byte)(h >> 8); png[23] = (byte)h;
-            return png;
         }
     }
 }
