@@ -79,7 +79,11 @@ public class CoverModel : Singleton<CoverModel>
         {
             return;
         }
-        GameObject canvas = GameObject.Find("Canvas") ?? new GameObject("Canvas", typeof(Canvas));
+        GameObject canvas = GameObject.Find("Canvas");
+        if (canvas == null)
+        {
+            canvas = new GameObject("Canvas", typeof(Canvas));
+        }
         coverUI = new GameObject("CoverUI");
         coverUI.transform.SetParent(canvas.transform, false);
         Transform root = coverUI.transform;

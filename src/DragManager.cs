@@ -65,7 +65,10 @@ public class DragManager : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndD
     /// </summary>
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!isCanDrug) return;
+        if (!isCanDrug)
+        {
+            return;
+        }
         // Dropping within dragCard.dis of the target counts as a hit; any farther and the card
         // snaps back to (x, y).
         float dis= Vector3.Distance(rect.localPosition,endPos);

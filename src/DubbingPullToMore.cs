@@ -46,7 +46,14 @@ public class DubbingPullToMore : MonoBehaviour
             // means the last page was empty.
             if (mLoadMoreCount > 0 && index > 0 && index % 10 == 0)
             {
-                if (bookListView != null) bookListView.UpdateDubbingInfo(index / 10 + 1); else dubbingListView.UpdateDubbingInfo(index / 10 + 1);
+                if (bookListView != null)
+                {
+                    bookListView.UpdateDubbingInfo(index / 10 + 1);
+                }
+                else
+                {
+                    dubbingListView.UpdateDubbingInfo(index / 10 + 1);
+                }
             }
             item = listView.NewListViewItem("ItemPrefab0");
             UpdateLoadingTip(item);

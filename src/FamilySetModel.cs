@@ -25,7 +25,11 @@ public class FamilySetModel : Singleton<FamilySetModel>
         DownloadCallBack = downloadCallBack;
         if (channelSetUI == null)
         {
-            GameObject canvas = GameObject.Find("Canvas") ?? new GameObject("Canvas", typeof(Canvas));
+            GameObject canvas = GameObject.Find("Canvas");
+            if (canvas == null)
+            {
+                canvas = new GameObject("Canvas", typeof(Canvas));
+            }
             channelSetUI = new GameObject("ChannelSetUI");
             channelSetUI.transform.SetParent(canvas.transform, false);
             Transform root = channelSetUI.transform;

@@ -16,7 +16,11 @@ public class PromptModel : Singleton<PromptModel>
     {
         if (promptUI == null)
         {
-            GameObject canvas = GameObject.Find("Canvas") ?? new GameObject("Canvas", typeof(Canvas));
+            GameObject canvas = GameObject.Find("Canvas");
+            if (canvas == null)
+            {
+                canvas = new GameObject("Canvas", typeof(Canvas));
+            }
             promptUI = new GameObject("PromptUI");
             promptUI.transform.SetParent(canvas.transform, false);
         }

@@ -287,7 +287,10 @@ public class UIDemo_PlayVideo : MonoBehaviour
     private void OnClickDebbing()
     {
         // Line scores are kept only for the video whose lines were dubbed in this session.
-        if (!Singleton<UIDemo_Model>.Instance.IsDubbing(Singleton<UIDemo_Model>.Instance.CurVideoId)) Singleton<UIDemo_Model>.Instance.DubbingScoreDic.Clear();
+        if (!Singleton<UIDemo_Model>.Instance.IsDubbing(Singleton<UIDemo_Model>.Instance.CurVideoId))
+        {
+            Singleton<UIDemo_Model>.Instance.DubbingScoreDic.Clear();
+        }
         DestroyVideo();
         InitDubbingContent();
         SingletonMonoBehaviour<NetManager>.Instance.getVideoDubbingToServer(Singleton<UIDemo_Model>.Instance.CurVideoId, DubbingCallBack);
