@@ -61,8 +61,6 @@ public class DubbingItemInfo : MonoBehaviour
 
     public void UpdateData(int itemIndex)
     {
-        IsSelect = false;
-        SelectState.SetActive(false);
         mItemDataIndex = itemIndex;
         DubbingData = Singleton<UIDemo_DubbingListMode>.Instance.DubbingInfoList[mItemDataIndex];
 
@@ -70,12 +68,17 @@ public class DubbingItemInfo : MonoBehaviour
         time.text = Singleton<UserDataManage>.Instance.GetDateTime(DubbingData["time"].Value<int>()).ToString();
         score.text = DubbingData["score"].Value<string>();
         id = DubbingData["record_id"].Value<string>();
+        // A reused row shows whether its own record is picked for deletion.
+        IsSelect = Singleton<UIDemo_DubbingListMode>.Instance.DeleteDubbingId.Contains(id);
+        SelectState.SetActive(IsSelect);
 
         if(gameObject.activeSelf)
         {
             // Clears the old sprite first, so a reused row does not show the previous cover while
             // the new one loads.
             Img.sprite = null;
+            // A cover still loading for the record this row showed before is dropped.
+            StopAllCoroutines();
             // StartCoroutine fails on an inactive object, so the cover is loaded only when the row
             // is active.
             StartCoroutine(WWWManager.Instance.FastWWW(DubbingData["video_img"].Value<string>(), WWWCallBack));

@@ -452,7 +452,7 @@ struct GlobalVars
     public static readonly string LOCAL_FILE_STARTWITH = "file://";
 
     /// <summary> 少儿英语课地址参数 </summary>
-    public static readonly String DEMO_BASE_URL = "http://demo.app.example:9000";
+    public static readonly String DEMO_BASE_URL = "https://demo.app.example:9000";
 
     /// <summary> 进入少儿课主界面 </summary>
     public static readonly String DEMO_MAIN_URL = DEMO_BASE_URL + "/api/index";

@@ -539,9 +539,9 @@ public class UIDemo_PlayVideo : MonoBehaviour
         // Each row is 341.3 units tall, so 5 lines make the content 1706.5 high.
         DubbingContentRect.sizeDelta = new Vector2(DubbingContentRect.sizeDelta.x, 341.3f * info.Count);
         int count = DubbingContent.transform.childCount;
-        // There must be strictly fewer lines than preset rows. When the counts are equal or the
-        // lines outnumber the rows, no row is shown at all.
-        if (info.Count < count)
+        // There must be no more lines than preset rows. When the lines outnumber the rows, no row
+        // is shown at all.
+        if (info.Count <= count)
         {
             for (int i = 0; i < info.Count; i++)
             {
@@ -626,10 +626,8 @@ public class UIDemo_PlayVideo : MonoBehaviour
         else
         {
             UIDemoVideoInfo.SetMediaPlayerController(mPlayerController);
+            PlayVideo(CurURL);
         }
-        // This runs on every path, so the same URL can be started again right after the platform
-        // branch above has started it.
-        PlayVideo(CurURL);
     }
 
     void OnDisable()

@@ -176,6 +176,8 @@ public class UIDemo_PlayVideoDubbingItem : MonoBehaviour
             Score.text = string.Empty;
         }
         IsStartDubbing = false;
+        // A hidden row can't start its wait, so its voice button is freed here.
+        IsClickDubbing = true;
     }
 
     /// <summary>
@@ -253,8 +255,8 @@ public class UIDemo_PlayVideoDubbingItem : MonoBehaviour
     private void OnClickVoice()
     {
         Singleton<UIDemo_Model>.Instance.IsNeedAuido = true;
-        // Blocks a second tap while the reference audio and prompt are still playing; reset only
-        // in WaitTime.
+        // Blocks a second tap while the reference audio and prompt are still playing; reset in
+        // WaitTime, or when the row is hidden.
         if (!IsClickDubbing)
         {
             return;

@@ -259,9 +259,8 @@ public class UIDemo_Register : MonoBehaviour
         if (www.isDone)
         {
             Texture2D texture = www.texture;
-            // The pivot argument is given the icon's pixel size, not a normalized 0..1 value.
             Sprite tempSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height),
-                    new Vector2(HeadIcon.rectTransform.sizeDelta.x, HeadIcon.rectTransform.sizeDelta.y));
+                    new Vector2(0.5f, 0.5f));
             HeadIcon.sprite = tempSprite;
         }
     }
@@ -425,6 +424,12 @@ public class UIDemo_Register : MonoBehaviour
         if ((int)jo["errorcode"] == 0)
         {
             Debug.Log((string)jo["msg"]);
+        }
+        else
+        {
+            // A refused request shows why and ends the resend wait.
+            OpenPrompt((string)jo["msg"]);
+            InitCodeTime = -1;
         }
     }
 

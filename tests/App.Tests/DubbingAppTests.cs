@@ -84,7 +84,7 @@ namespace App.Tests
             Assert.Equal("windows", Sent("api/user/init")[0].Field("app_assetbundle"));
         }
 
-        /// <summary>A2, with two mends: a bind without a picked city is sent (the server's message shows), and a retry keeps the picked avatar.</summary>
+        /// <summary>A2, with the mends: a refused code request shows why and frees Get, a bind without a picked city is sent (the server's message shows), and a retry keeps the picked avatar.</summary>
         [Fact]
         public void SignUpBindsTheAccount()
         {
@@ -100,10 +100,16 @@ namespace App.Tests
             Tap(Reg + "RegisterBtn");
             Assert.Equal("手机号不符合规范！", Text(Reg + "PromptBG/PromptDesc"));
             Tap(Reg + "PromptBG");
+            Reply("api/sendSms@mobile=13800138001", new { errorcode = 3, msg = "发送太频繁" });
+            Player.Type(Reg + "Phone", "13800138001");
+            Tap(Reg + "Get");
+            Run(0.5f);
+            Assert.Equal(new[] { "发送太频繁", "获取注册码" }, new[] { Text(Reg + "PromptBG/PromptDesc"), Text(Reg + "CodeTime") });
+            Tap(Reg + "PromptBG");
             Player.Type(Reg + "Phone", "13800138000");
             Tap(Reg + "Get");
             Run(1.5f);
-            Assert.Equal("13800138000", Sent("api/sendSms")[0].Field("mobile"));
+            Assert.Equal("13800138000", Sent("api/sendSms")[1].Field("mobile"));
             Assert.Equal("58秒后重发", Text(Reg + "CodeTime"));
             Tap(Reg + "HeadIconBtn");
             Tap(Reg + "SelectBG/PicBtn");
@@ -190,14 +196,15 @@ namespace App.Tests
             Assert.True(Text("Canvas/StartUI/contentObj/Item0/Name") == "新\nEN9" && !Shown("Canvas/StartUI/contentObj/Item1"), Show());
         }
 
-        /// <summary>A6: the clip's info, the player and its controls.</summary>
+        /// <summary>A6: the clip's info, the player and its controls; the mend: the clip is started once.</summary>
         [Fact]
         public void WatchAClip()
         {
             Account();
             Start("UIDemo");
-            Tap("Canvas/StartUI/contentObj/Item0");
-            Run(0.5f);
+            GlobalVars.IsOpenLog = true;
+            string log = Output(() => { Tap("Canvas/StartUI/contentObj/Item0"); Run(0.5f); });
+            Assert.Single(log.Split('\n'), l => l.StartsWith("video finalPath"));
             Assert.Equal(new[] { "片7", "说明7" }, new[] { Text(O1 + "name"), Text(O1 + "desc") });
             Assert.Equal(3, Enumerable.Range(0, 5).Count(i => Shown(VI + "star/Item" + i + "/One")));
             Assert.Contains("[raw v7.mp4]", Show(VI + "rawImage"));
@@ -227,7 +234,8 @@ namespace App.Tests
             Assert.True(!Shown(PV) && Shown("Canvas/StartUI"), Show());
         }
 
-        /// <summary>A7, with the mend of a row's pause (it stops the recording's playback).</summary>
+        /// <summary>A7, with the mends: a row's pause stops the recording's playback, a row hidden while its
+        /// reference audio plays can dub again, and ten lines fill the ten rows.</summary>
         [Fact]
         public void DubLineByLine()
         {
@@ -240,6 +248,11 @@ namespace App.Tests
             Assert.Equal("7", Sent("api/video/dubbing")[0].Field("video_id"));
             Assert.Equal(new[] { "1/2", "Line 1\n句1", "1s" }, new[] { Text(Line + "0/CurAudioPro"), Text(Line + "0/Desc"), Text(Line + "0/Slider/num") });
             Assert.False(Shown(Line + "0/Play"));
+            Tap(Line + "0/Voice");
+            Tap(O2 + "DubbingReturn");
+            Run(3);
+            Tap(O1 + "debbing");
+            Run(0.5f);
             Dub(85, 0);
             Assert.Equal("85", Text(Line + "0/Score"));
             Assert.False(Player.Find(O2 + "LookDubbing").GetComponent<Button>().interactable);
@@ -251,6 +264,15 @@ namespace App.Tests
             Tap(PV + "PromptObj/PromptContinue");
             Dub(85, 1);
             Assert.True(Player.Find(O2 + "LookDubbing").GetComponent<Button>().interactable);
+            Reply("api/video/dubbing@video_id=8", Ok(Enumerable.Range(1, 10).Select(n => Section(n, 10))));
+            Tap(O2 + "DubbingReturn");
+            Tap(PV + "PromptObj/PromptSave");
+            Run(0.5f);
+            Tap("Canvas/StartUI/contentObj/Item1");
+            Run(0.5f);
+            Tap(O1 + "debbing");
+            Run(0.5f);
+            Assert.True(Shown(Line + "9/Desc"), Show(O2));
         }
 
         /// <summary>A7/A8 mend: the lines of a video dubbed before don't count in the next video's score.</summary>
@@ -336,7 +358,7 @@ namespace App.Tests
 
         static string[] RowNames() { return Enumerable.Range(0, 8).Select(i => Player.Find(Row + "[" + i + "]/Name")).Where(n => n != null).Select(n => n.GetComponent<Text>().text).ToArray(); }
 
-        /// <summary>A10, with the mends of a delete: the refetched page adds no duplicates and the load-more tip stays.</summary>
+        /// <summary>A10, with the mends: a picked row scrolled away and back stays picked, and after a delete the refetched page adds no duplicates and the load-more tip stays.</summary>
         [Fact]
         public void MyWorksPageByPageEditAndDelete()
         {
@@ -359,6 +381,9 @@ namespace App.Tests
             Assert.Equal("完成", Text(Works + "Edit/EditDesc"));
             Tap(Row + "[0]/Select");
             Tap(Row + "[1]/Select");
+            Player.Drag(Scroll, 600);
+            Player.Drag(Scroll, -600);
+            Assert.True(Shown(Row + "[0]/Select/SelectState"), Show(Scroll));
             Tap(Works + "DeleteObj/Delete");
             Reply("api/user/recordList@page_no=2", Ok(Enumerable.Range(12, 2).Select(Record)));
             Run(0.5f);
