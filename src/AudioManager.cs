@@ -23,6 +23,8 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         {
             audioSource = this.gameObject.AddComponent<AudioSource>();
         }
+        // Each clip starts without looping; only LocalAudio with isLoop loops.
+        audioSource.loop = false;
     }
 
     /// <summary>
@@ -65,7 +67,6 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         audioSource.clip = Resources.Load(url) as AudioClip;
         if (isLoop)
         {
-            // loop is only ever set to true here; StopAudio is what clears it.
             audioSource.loop = true;
         }
         audioSource.Play();

@@ -71,7 +71,8 @@ public class DubbingHeighScoreView : MonoBehaviour
     }
     private void NowScoreEft()
     {
-        CurScore.text = curScore + "";
+        // The new score counts up from the old one.
+        CurScore.text = lastScore + "";
         CurScore.gameObject.SetActive(true);
         IsShowNewScore = true;
     }

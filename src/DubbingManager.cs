@@ -110,6 +110,14 @@ public class DubbingManager : Singleton<DubbingManager>
             time = 30;
         }
         Microphone.End(Microphone.devices[0]);
+        // Only the recorded part of the 100-second buffer is kept.
+        if (tempSec > 0)
+        {
+            float[] samples = new float[tempSec * clip.channels];
+            clip.GetData(samples, 0);
+            clip = AudioClip.Create(clip.name, tempSec, clip.channels, clip.frequency, false);
+            clip.SetData(samples, 0);
+        }
         // A short recording is only logged; it is still saved and played.
         if (time < 1f)
         {

@@ -78,8 +78,8 @@ public class TextReadItemInfo : UILoopGridItem
         pageDesc = TextReadController.Instance.audioDic[audioName];
         PageDesc.text = pageDesc;
 
-        // Each reuse starts another load, so the time text and ScoendTime come from whichever load
-        // finishes last.
+        // A load still running for the page this row showed before is dropped.
+        StopAllCoroutines();
         StartCoroutine(GetAudioLengh(GetAudioLocalUrl()));
     }
 
@@ -92,10 +92,11 @@ public class TextReadItemInfo : UILoopGridItem
         }
 
         //这里的处理是为了进度条与声音同步
-        if (IsRecord)
+        // Until the clip's length is known (ScoendTime 0), the bar waits and the clip's end resets
+        // the row.
+        if (IsRecord && ScoendTime > 0)
         {
-            // fillAmount is clamped to 1, so the equality test is reached; with ScoendTime 0 this
-            // divides by zero.
+            // fillAmount is clamped to 1, so the equality test is reached.
             ProcessIcon.fillAmount += Time.deltaTime / ScoendTime;
             if (ProcessIcon.fillAmount == 1)
             {
@@ -201,6 +202,7 @@ public class TextReadItemInfo : UILoopGridItem
         if (www.error != null)
         {
             DebugLogManager.DebugInfo(www.error);
+            yield break;
         }
         AudioClip ac= www.GetAudioClip(true, true, AudioType.MPEG);
         // Hours count only against the minutes; ScoendTime drops them, so clips of an hour or more

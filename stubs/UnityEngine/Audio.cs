@@ -32,6 +32,12 @@ namespace UnityEngine
             return true;
         }
 
+        public bool SetData(float[] buffer, int offsetSamples)
+        {
+            Array.Copy(buffer, 0, data, offsetSamples * channels, Math.Min(buffer.Length, Math.Max(0, data.Length - offsetSamples * channels)));
+            return true;
+        }
+
         /// <summary>A clip from a WAV or MP3 file's bytes (length from its header), or null.</summary>
         internal static AudioClip FromBytes(byte[] b, string name)
         {

@@ -43,7 +43,7 @@ namespace App.Tests
             Player.SetNetwork(online);
             RecordPage(0);
             string mp3 = Path.Combine(Data, "persistent", "Record", "b1", "0.mp3");
-            Assert.True(File.Exists(mp3));
+            Assert.InRange(new FileInfo(mp3).Length, 80000, 100000);
             Assert.True(Shown(Rec + "Dubbing") && !Shown(Rec + "Share"), Show());
             RecordPage(1);
             Assert.Equal(online, Shown(Rec + "Share"));

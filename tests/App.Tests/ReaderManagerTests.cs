@@ -171,7 +171,8 @@ namespace App.Tests
         }
 
         // J22, with S5: the end-callback was kept in one shared field, so of two overlapping clips
-        // the first callback was lost and the second fired twice.
+        // the first callback was lost and the second fired twice; and a clip after a looping one
+        // looped too.
         [Fact]
         public void AudioPlaysPausesResumesAndEachCallbackFiresOnce()
         {
@@ -207,6 +208,10 @@ namespace App.Tests
             audio.LocalAudio("Audio/net2", true);
             Run(2);
             Assert.True(audio.IsPlaying());
+            audio.LocalAudio("Audio/net1");
+            Run(2);
+            Assert.False(audio.IsPlaying());
+            audio.LocalAudio("Audio/net2", true);
             audio.StopAudio();
             Assert.False(audio.IsPlaying());
         }
