@@ -84,10 +84,14 @@ public class BookZIPItem : MonoBehaviour
 		BookVersion = JObj ["book_version"].Value<string>();
 		URL = JObj["book_zip"].Value<string>();
 		BookName = JObj ["book_name"].Value<string>();
-        // The key is optional, so it is read only when present.
+        // The key is optional; a book without it is no group package.
         if (jObj["quality_union_id"] != null)
         {
             groupId = jObj["quality_union_id"].Value<int>();
+        }
+        else
+        {
+            groupId = 0;
         }
 		ShowUI();
 	}

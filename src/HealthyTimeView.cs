@@ -32,6 +32,8 @@ public class HealthyTimeView : MonoBehaviour {
     void OnEnable() {
         GetRandomNum();
         InitTime();
+        // A panel closed during the judging wait left the keys locked.
+        UpdateClickState(true);
     }
     /// <summary>
     /// Runs however the panel is hidden. It stamps the real time and tells the model to resume

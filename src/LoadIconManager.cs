@@ -8,8 +8,7 @@ using UnityEngine.UI;
 public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
 
     /// <summary>
-    /// The target is held in a field shared by every call, so if two loads overlap, the later
-    /// call's image receives both results.
+    /// The target of the load that has just ended; each load sets it when its request ends.
     /// </summary>
     private Image image;                                               
     private Image frameImage;                                          
@@ -25,15 +24,11 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
     /// <param name="frameImg"> 框框 </param>
     /// <param name="action">  图片加载完毕后的回调行为 </param> 
     public void GetServerCover( string url , Image img , Image frameImg = null , Action<WWW> action = null ) {
-        // These fields must be set before the coroutine starts, because WWWCallBack reads them
-        // when the request ends.
-        image = img;
-        frameImage = frameImg;
         if (action == null)
         {
             // When a custom action is supplied, it replaces WWWCallBack entirely, so image and
             // frame are not updated.
-            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(url, WWWCallBack));
+            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(url, www => { image = img; frameImage = frameImg; WWWCallBack(www); }));
         }
         else
         {
@@ -48,9 +43,6 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
     /// <param name="action">  图片加载完毕后的回调行为 </param>
     public void GetLoacalCover(string bookId, Image img, Image frameImg = null, Action<WWW> action = null)
     {
-        image = img;
-        frameImage = frameImg;
-
         DebugLogManager.DebugInfo(bookId + "====" + FileManager.PackagePath);
 
         // Each book package is expected to hold a data.txt file inside the folder named by bookId.
@@ -106,7 +98,7 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
         DebugLogManager.DebugInfo("封面图片路径=" +localpath);
         if (action == null)
         {
-            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(localpath, WWWCallBack));
+            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(localpath, www => { image = img; frameImage = frameImg; WWWCallBack(www); }));
         }
         else
         {
@@ -122,9 +114,7 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
         Texture2D loadTexture = www.texture;
         // The image is resized to the texture's size in pixels before the sprite is made.
         image.rectTransform.sizeDelta = new Vector2(loadTexture.width, loadTexture.height);
-        // The pivot is passed in pixels here, while Sprite.Create takes a pivot in the 0 to 1
-        // range.
-        Sprite temSprite = Sprite.Create(loadTexture, new Rect(0, 0, loadTexture.width, loadTexture.height), new Vector2(image.rectTransform.sizeDelta.x, image.rectTransform.sizeDelta.y));
+        Sprite temSprite = Sprite.Create(loadTexture, new Rect(0, 0, loadTexture.width, loadTexture.height), new Vector2(0.5f, 0.5f));
         image.sprite = temSprite;
         if (frameImage != null)
         {

@@ -222,6 +222,15 @@ public class TaskModel : Singleton<TaskModel>
                 }
             }
         }
+        else
+        {
+            // A reply that can't be read still lets the caller go on.
+            if (CallBack != null)
+            {
+                CallBack();
+                CallBack = null;
+            }
+        }
     }
 
     /// <summary>

@@ -14,8 +14,8 @@ public class UIClickInput : MonoBehaviour, IReadInput, IReadDisabled
     /// </summary>
     public void OnClick()
     {
-        // With no callback bound, a click does nothing.
-        if (call != null)
+        // With no callback bound, or while disabled, a click does nothing.
+        if (call != null && !disabled)
         {
             call();
         }

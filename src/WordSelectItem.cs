@@ -45,11 +45,14 @@ public class WordSelectItem : MonoBehaviour, IReadInput, IReadDisabled
 
     bool disabled = false;
     /// <summary>
-    /// IReadInput entry point. It takes the same path as a button click.
+    /// IReadInput entry point. It takes the same path as a button click, unless disabled.
     /// </summary>
     public void OnClick()
     {
-        OnClickWord();
+        if (!disabled)
+        {
+            OnClickWord();
+        }
     }
 
     public void SetDisabled(bool b)

@@ -244,7 +244,7 @@ namespace App.Tests
         // ---------- games (no opener in the project: started as the example starts them) ----------
 
         [Fact]
-        public void SpellingTilesHideOnARightLetterAndStayOnAWrongOne()
+        public void SpellingTilesHideOnARightLetterAndStayOnAWrongOrDisabledOne()
         {
             Start(GlobalVars.SCANNER_SCENE);
             Player.Call("new GameObject('Spell').AddComponent<SpellWordView>().Word = 'cat'");
@@ -254,6 +254,10 @@ namespace App.Tests
             Assert.True(Shown("Spell/SelectWord/Item0"));
             Tap("Spell/SelectWord/Item1");
             Assert.False(Shown("Spell/SelectWord/Item1"));
+            WordSelectItem a = Player.Find("Spell/SelectWord/Item0").GetComponent<WordSelectItem>();
+            a.SetDisabled(true);
+            a.OnClick();
+            Assert.True(Shown("Spell/SelectWord/Item0"));
             Assert.Equal("UIImage/Letter/c", Sprite("Spell/CookWord/Item0/ShowWord"));
             Assert.False(Shown("Spell/CookWord/Item0/NeedWord"));
             Assert.Equal("UIImage/LetterBG/a", Sprite("Spell/CookWord/Item1/NeedWord"));

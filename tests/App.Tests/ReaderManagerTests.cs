@@ -256,6 +256,8 @@ namespace App.Tests
             UIClickInput input = new GameObject("Input").AddComponent<UIClickInput>();
             input.GetCallBack(() => clicks++);
             input.OnClick();
+            input.SetDisabled(true);
+            input.OnClick();
             Assert.Equal(1, clicks);
 
             CompentManager components = CompentManager.GetInstance();

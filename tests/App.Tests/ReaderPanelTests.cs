@@ -81,6 +81,13 @@ namespace App.Tests
             Run(0.3f);
             Assert.Equal("b1", Sent("api/V2/book/getCaptcha")[0].Field("book_id"));
             Assert.Equal("code.png", Img("Canvas/FamilySockView/VerificationIcon").sprite.name);
+            // Two covers loading at once each reach their own image.
+            Png(Path.Combine(Replies, "covers/plan.png"), 300, 300);
+            Image first = new GameObject("First").AddComponent<Image>(), second = new GameObject("Second").AddComponent<Image>();
+            LoadIconManager.Instance.GetServerCover("https://media.app.example/covers/code.png", first);
+            LoadIconManager.Instance.GetServerCover("https://media.app.example/covers/plan.png", second);
+            Run(0.3f);
+            Assert.Equal(new[] { "code.png", "plan.png" }, new[] { first.sprite?.name, second.sprite?.name });
             Assert.Equal("Upkeep tonight", Text("Canvas/NoticeView/Content"));
 
             Player.Type("Canvas/FamilySockView/InputBG/InputField", "11");
@@ -148,7 +155,14 @@ namespace App.Tests
 
             Run(61);
             Assert.True(Shown("Canvas/HealthyTimeView"));
-            Run(300);
+            Run(298);
+            Assert.Equal("00:00", Text("Canvas/HealthyTimeView/ShowTime"));
+            Enter(Answer());
+            Run(1);
+            Assert.False(Shown("Canvas/HealthyTimeView"));
+            Run(61);
+            Enter(Answer());
+            Run(1.2f);
             Assert.False(Shown("Canvas/HealthyTimeView"));
         }
 

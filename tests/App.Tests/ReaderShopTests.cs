@@ -174,7 +174,7 @@ namespace App.Tests
         }
 
         [Fact]
-        public void J7_SeriesTilesShowStarsLockAndDownloadState()
+        public void J7_SeriesTilesShowStarsLockDownloadStateAndGroupOfTheBookShown()
         {
             Reader(0, new JArray(Book("{book_star:2}"), Book("{book_id:'102',book_feature:'normal',quality_union_lock:1,book_short_name:'Dog'}")));
             Directory.CreateDirectory(Path.Combine(FileManager.PackagePath, "101"));
@@ -189,7 +189,14 @@ namespace App.Tests
             Tap(Tile + "1/Details");
             Run(0.2f);
             Assert.False(Shown("Canvas/DownLoadView") || Shown("Canvas/BookZIPDetailView"));
+            GlobalVars.bookList[0]["quality_union_id"] = 5;
+            PanelManager.Instance.ClosePanel(3);
+            Open(3);
+            ((JObject)GlobalVars.bookList[0]).Remove("quality_union_id");
+            PanelManager.Instance.ClosePanel(3);
+            Open(3);
             Tap(Tile + "0");
+            Assert.False(GlobalVars.IsGroupPackage);
             Run(0.2f);
             Assert.Equal("101", Sent("api/V3/readplan/checkPlanBookOnDownload")[0].Field("book_id"));
             Assert.False(Downloaded());
