@@ -80,7 +80,7 @@ public class ActivityView : MonoBehaviour {
         // frame.
         Icon.rectTransform.sizeDelta = new Vector2(t.width, t.height);
 
-        Sprite sp = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(Icon.rectTransform.sizeDelta.x, Icon.rectTransform.sizeDelta.y));
+        Sprite sp = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
         Icon.sprite = sp;
         SingletonMonoBehaviour<ImageEffectManager>.Instance.GetImageData(Icon, FrameWidth, FrameHeight);
         // The icon stays hidden until its image has loaded.

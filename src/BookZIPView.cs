@@ -139,7 +139,7 @@ public class BookZIPView : MonoBehaviour {
 	{
 		Texture2D texture = www.texture;
 		BGIcon.rectTransform.sizeDelta = new Vector2 (texture.width, texture.height);
-		Sprite IconIcon = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (BGIcon.rectTransform.sizeDelta.x, BGIcon.rectTransform.sizeDelta.y));
+		Sprite IconIcon = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 		BGIcon.sprite = IconIcon;
 
 		Singleton<DownloadModel>.Instance.CurDownloadIcon = IconIcon;

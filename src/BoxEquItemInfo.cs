@@ -48,7 +48,7 @@ public class BoxEquItemInfo : MonoBehaviour
 	{
 		Texture2D texture = www.texture;
 		Icon.rectTransform.sizeDelta = new Vector2 (texture.width, texture.height);
-		Sprite temp = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (Icon.rectTransform.sizeDelta.x, Icon.rectTransform.sizeDelta.y));
+		Sprite temp = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), new Vector2 (0.5f, 0.5f));
 		Icon.sprite = temp;
 	}
 

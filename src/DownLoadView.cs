@@ -99,9 +99,7 @@ public class DownLoadView:MonoBehaviour
     {
         Texture2D tex = www.texture;
         BookIcon.rectTransform.sizeDelta = new Vector2(tex.width, tex.height);
-        // The third argument is the pivot, given here as the rect size in pixels rather than a
-        // normalized 0..1 value.
-        Sprite m_Sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector3(BookIcon.rectTransform.sizeDelta.x, BookIcon.rectTransform.sizeDelta.y));
+        Sprite m_Sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         BookIcon.sprite = m_Sprite;
 
         ImageEffectManager.Instance.GetImageData(BookIcon, FrameWidth, FrameHeight);

@@ -88,7 +88,7 @@ public class DubbingItemInfo : MonoBehaviour
     private void WWWCallBack(WWW www)
     {
         Texture2D tex = www.texture;
-        Sprite m_Sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector3(Img.rectTransform.sizeDelta.x, Img.rectTransform.sizeDelta.y));
+        Sprite m_Sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         Img.sprite = m_Sprite;
     }
 

@@ -135,7 +135,7 @@ public class TodayCompleteView : MonoBehaviour
         // The rect takes the texture's pixel size before GetImageData fits it to FrameWidth by
         // FrameHeight (200 by 200).
         BookIcon.rectTransform.sizeDelta = new Vector2(tex.width, tex.height);
-        Sprite mySprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(BookIcon.rectTransform.sizeDelta.x, BookIcon.rectTransform.sizeDelta.y));
+        Sprite mySprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         BookIcon.sprite = mySprite;
         ImageEffectManager.Instance.GetImageData(BookIcon, FrameWidth, FrameHeight);
         BookIcon.gameObject.SetActive(true);

@@ -36,7 +36,7 @@ public class UIDemo_StartItem : MonoBehaviour
     private void WWWCallBack(WWW www)
     {
         Texture2D texture = www.texture;
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(icon.rectTransform.sizeDelta.x, icon.rectTransform.sizeDelta.y));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         icon.sprite = sprite;
     }
 
