@@ -26,9 +26,9 @@ public class DubbingManager : Singleton<DubbingManager>
     /// </summary>
     public void Init()
     {
-        // The first call opens the panel and wires the command callback once; later calls reuse
-        // the same view.
-        if (!IsInit)
+        // The first call, or the first after the panel went with its scene, opens the panel and
+        // wires the command callback; later calls show the same view again.
+        if (!IsInit || recordView == null)
         {
             PanelManager.Instance.OpenPanel(UIPanelType.RecordingPanel);
             recordView = ResManager.GetInstance().GetCompentForID<RecordingView>((int)UIPanelType.RecordingPanel);
@@ -59,6 +59,7 @@ public class DubbingManager : Singleton<DubbingManager>
         }
         else
         {
+            PanelManager.Instance.OpenPanel(UIPanelType.RecordingPanel);
             if (IsRecordMode)
             {
                 recordView.OnClickDubbing();
@@ -174,11 +175,14 @@ public class DubbingManager : Singleton<DubbingManager>
             if (string.IsNullOrEmpty(response.ErrorText))
             {
                 string str = response.getData<string>();
-                // On success the page is marked complete before the reply is parsed; shareURL
+                // The uploaded page is marked complete only when the server accepts it; shareURL
                 // comes from "info".
-                OnSaveSuccess();
-                JObject data = JsonConvert.DeserializeObject<JObject>(str);
-                shareURL = data["info"].Value<string>();
+                JObject data = SingletonMonoBehaviour<MethodManager>.Instance.ToJObject(str);
+                if (data != null)
+                {
+                    OnSaveSuccess(num);
+                    shareURL = data["info"].Value<string>();
+                }
                 DebugLogManager.DebugInfo("UploadFile result= " + str + " shareURL="+ shareURL);
             }
             else
@@ -191,12 +195,12 @@ public class DubbingManager : Singleton<DubbingManager>
     /// <summary>
     /// 保存成功
     /// </summary>
-    void OnSaveSuccess()
+    void OnSaveSuccess(int num)
     {
-        PageNumModel.Instance.AddDataRecordCompleteDic(ARPagesController.Instance.currPageIndex);
-        // The current page is recorded at 100. The share option appears only once ReadAllRecordEnd
-        // reports every page recorded.
-        GlobalVars.currReadBook.UpdateRecordProgress(ARPagesController.Instance.currPageIndex, 100);
+        PageNumModel.Instance.AddDataRecordCompleteDic(num);
+        // The uploaded page is recorded at 100, even if the reader has turned the page since. The
+        // share option appears only once ReadAllRecordEnd reports every page recorded.
+        GlobalVars.currReadBook.UpdateRecordProgress(num, 100);
 
         if (GlobalVars.currReadBook.ReadAllRecordEnd())
         {

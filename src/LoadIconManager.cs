@@ -111,6 +111,11 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
     /// <param name="www">  WWW请求成功的图片</param>
     private void WWWCallBack(WWW www)
     {
+        // A cover that failed to load leaves the image as it was.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            return;
+        }
         Texture2D loadTexture = www.texture;
         // The image is resized to the texture's size in pixels before the sprite is made.
         image.rectTransform.sizeDelta = new Vector2(loadTexture.width, loadTexture.height);

@@ -29,15 +29,19 @@ namespace App.Tests
             Tap(Rec + "Dubbing");
             Run(1);
             Tap(Rec + "Stop");
+            // The reader turns the page before the upload's reply arrives.
+            ARPagesController.Instance.currPageIndex = page + 1;
             Run(0.2f);
         }
 
+        /// <summary>B1, with the mends: the uploaded page is the one marked, a refused upload marks none, and the panel opens again after it was closed or went with its scene.</summary>
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public void RecordingPagesSavesUploadsAndOffersShare(bool online)
         {
             Reply("api/V2/book/uploadUserReadAudio", new { errorcode = 0, info = "https://share/b1" });
+            Reply("api/V2/book/uploadUserReadAudio@page_no=1", new { errorcode = 1, msg = "login expired" });
             Start("Start");
             Book(2);
             Player.SetNetwork(online);
@@ -46,16 +50,27 @@ namespace App.Tests
             Assert.InRange(new FileInfo(mp3).Length, 80000, 100000);
             Assert.True(Shown(Rec + "Dubbing") && !Shown(Rec + "Share"), Show());
             RecordPage(1);
+            Assert.False(Shown(Rec + "Share"));
+            File.Delete(Path.Combine(Replies, "api/V2/book/uploadUserReadAudio@page_no=1.json"));
+            RecordPage(1);
             Assert.Equal(online, Shown(Rec + "Share"));
             var sent = Sent("api/V2/book/uploadUserReadAudio");
-            Assert.Equal(online ? new[] { "0", "1" } : new string[0], sent.Select(r => r.Field("page_no")));
+            Assert.Equal(online ? new[] { "0", "1", "1" } : new string[0], sent.Select(r => r.Field("page_no")));
             if (online)
             {
                 Assert.Equal("b1", sent[0].Field("book_id"));
                 Assert.Equal(File.ReadAllBytes(mp3), sent[0].Files["file"]);
             }
+            ARPagesController.Instance.currPageIndex = 1;
             Tap(Rec + "Delete");
             Assert.False(File.Exists(Path.Combine(Data, "persistent", "Record", "b1", "1.mp3")));
+            Singleton<DubbingManager>.Instance.OnStop();
+            RecordPage(1);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
+            Run(0.1f);
+            File.Delete(mp3);
+            RecordPage(0);
+            Assert.True(File.Exists(mp3));
         }
 
         [Fact]

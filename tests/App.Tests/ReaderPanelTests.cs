@@ -81,13 +81,17 @@ namespace App.Tests
             Run(0.3f);
             Assert.Equal("b1", Sent("api/V2/book/getCaptcha")[0].Field("book_id"));
             Assert.Equal("code.png", Img("Canvas/FamilySockView/VerificationIcon").sprite.name);
-            // Two covers loading at once each reach their own image.
+            // Two covers loading at once each reach their own image; a cover that fails to load
+            // leaves the image as it was.
             Png(Path.Combine(Replies, "covers/plan.png"), 300, 300);
             Image first = new GameObject("First").AddComponent<Image>(), second = new GameObject("Second").AddComponent<Image>();
             LoadIconManager.Instance.GetServerCover("https://media.app.example/covers/code.png", first);
             LoadIconManager.Instance.GetServerCover("https://media.app.example/covers/plan.png", second);
             Run(0.3f);
             Assert.Equal(new[] { "code.png", "plan.png" }, new[] { first.sprite?.name, second.sprite?.name });
+            LoadIconManager.Instance.GetServerCover("https://media.app.example/covers/missing.png", first);
+            Run(0.3f);
+            Assert.Equal("code.png", first.sprite.name);
             Assert.Equal("Upkeep tonight", Text("Canvas/NoticeView/Content"));
 
             Player.Type("Canvas/FamilySockView/InputBG/InputField", "11");
