@@ -131,8 +131,9 @@ public class DubbingItemInfo : MonoBehaviour
                 Data.mChecked = false;
             }
         }
-        // Needs SetEdit to have run first; until then UIDemoDubbingList is null.
-        UIDemoDubbingList.GetDeleteState();
+        // The list screen itself, so a row made after SetEdit ran (scrolled into view in delete
+        // mode) updates the delete bar too.
+        Singleton<UIDemo_DubbingListMode>.Instance.dubbingListView.GetDeleteState();
     }
 
     void OnClickBG()

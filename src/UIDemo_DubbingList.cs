@@ -185,8 +185,12 @@ public class UIDemo_DubbingList : MonoBehaviour {
         {
             Singleton<UIDemo_DubbingListMode>.Instance.IsDeleting = false;
             // Leaving delete mode drops any pending selection so a later delete cannot send stale
-            // ids.
+            // ids or drop the unticked rows from the list.
             Singleton<UIDemo_DubbingListMode>.Instance.DeleteDubbingId.Clear();
+            for (int i = 0; i < DataSourceMgr.Get.TotalItemCount; i++)
+            {
+                DataSourceMgr.Get.GetItemDataByIndex(i).mChecked = false;
+            }
             DeleteObj.SetActive(false);
             EditDesc.text = "编辑";
         }

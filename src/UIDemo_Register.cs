@@ -326,6 +326,9 @@ public class UIDemo_Register : MonoBehaviour
     {
         CityName.text = name;
         CityId = id;
+        // A school picked for the earlier city is not one of this city's.
+        SchoolName.text = string.Empty;
+        SchoolId = string.Empty;
         CityUI.SetActive(false);
     }
 

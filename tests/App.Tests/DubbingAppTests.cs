@@ -84,7 +84,7 @@ namespace App.Tests
             Assert.Equal("windows", Sent("api/user/init")[0].Field("app_assetbundle"));
         }
 
-        /// <summary>A2, with the mends: a refused code request shows why and frees Get, a bind without a picked city is sent (the server's message shows), and a retry keeps the picked avatar.</summary>
+        /// <summary>A2, with the mends: a refused code request shows why and frees Get, a new city drops the school picked before, a bind without a picked city is sent (the server's message shows), and a retry keeps the picked avatar.</summary>
         [Fact]
         public void SignUpBindsTheAccount()
         {
@@ -127,6 +127,14 @@ namespace App.Tests
             Tap(Reg + "SchoolUI/SchoolContent/TextPrefab(Clone)[1]");
             Assert.Equal("上海", Text(Reg + "CityName"));
             Assert.Equal("二小", Text(Reg + "SchoolName"));
+            Tap(Reg + "CityList");
+            Tap(Reg + "CityUI/CityContent/TextPrefab(Clone)[0]");
+            Assert.Equal(new[] { "北京", "" }, new[] { Text(Reg + "CityName"), Text(Reg + "SchoolName") });
+            Tap(Reg + "CityList");
+            Tap(Reg + "CityUI/CityContent/TextPrefab(Clone)[1]");
+            Run(0.5f);
+            Tap(Reg + "SchoolList");
+            Tap(Reg + "SchoolUI/SchoolContent/TextPrefab(Clone)[1]");
             Run(60);
             Assert.Equal("获取注册码", Text(Reg + "CodeTime"));
             Player.Type(Reg + "VerCode", "1234");
@@ -358,7 +366,7 @@ namespace App.Tests
 
         static string[] RowNames() { return Enumerable.Range(0, 8).Select(i => Player.Find(Row + "[" + i + "]/Name")).Where(n => n != null).Select(n => n.GetComponent<Text>().text).ToArray(); }
 
-        /// <summary>A10, with the mends: a picked row scrolled away and back stays picked, and after a delete the refetched page adds no duplicates and the load-more tip stays.</summary>
+        /// <summary>A10, with the mends: a pick dropped by 完成 deletes nothing, a picked row scrolled away and back stays picked, and after a delete the refetched page adds no duplicates and the load-more tip stays.</summary>
         [Fact]
         public void MyWorksPageByPageEditAndDelete()
         {
@@ -379,6 +387,9 @@ namespace App.Tests
             Player.Drag(Scroll, -9000);
             Tap(Works + "Edit");
             Assert.Equal("完成", Text(Works + "Edit/EditDesc"));
+            Tap(Row + "[2]/Select");
+            Tap(Works + "Edit");
+            Tap(Works + "Edit");
             Tap(Row + "[0]/Select");
             Tap(Row + "[1]/Select");
             Player.Drag(Scroll, 600);
@@ -394,9 +405,10 @@ namespace App.Tests
             Tap(Works + "Edit");
             Player.Drag(Scroll, 3000);
             Assert.True(Shown(Scroll + "/Viewport/Content/ItemPrefab0(Clone)/mRoot"), Show(Scroll));
+            Assert.Contains("作品13", RowNames());
         }
 
-        /// <summary>A11, with the mend: after sharing a saved work, a clip from the start screen is loaded afresh.</summary>
+        /// <summary>A11, with the mends: a row made after the list entered delete mode can be picked, and after sharing a saved work, a clip from the start screen is loaded afresh.</summary>
         [Fact]
         public void OpenASavedWork()
         {
@@ -405,6 +417,12 @@ namespace App.Tests
             Start("UIDemo");
             Tap("Canvas/MenuUI/works");
             Run(0.5f);
+            Tap(Works + "Edit");
+            Player.Drag(Scroll, 600);
+            Tap(Row + "[5]/Select");
+            Assert.False(Shown(Works + "DeleteObj/DeleteState"));
+            Tap(Works + "Edit");
+            Player.Drag(Scroll, -600);
             Tap(Row + "[1]/BG");
             Run(0.5f);
             Assert.Equal("101", Sent("api/user/recordDetail")[0].Field("record_id"));
