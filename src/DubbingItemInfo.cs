@@ -13,7 +13,6 @@ using DG.Tweening;
 /// </summary>
 public class DubbingItemInfo : MonoBehaviour
 {
-    UIDemo_DubbingList UIDemoDubbingList;
 
     public Text Name;
     public Image Img;
@@ -92,9 +91,8 @@ public class DubbingItemInfo : MonoBehaviour
         Img.sprite = m_Sprite;
     }
 
-    public void SetEdit(bool isEdit,UIDemo_DubbingList dubbingList)
+    public void SetEdit(bool isEdit)
     {
-        UIDemoDubbingList = dubbingList;
         if (isEdit)
         {
             VideoInfo.DOLocalMoveX(-100, 0.5f);
@@ -131,8 +129,8 @@ public class DubbingItemInfo : MonoBehaviour
                 Data.mChecked = false;
             }
         }
-        // The list screen itself, so a row made after SetEdit ran (scrolled into view in delete
-        // mode) updates the delete bar too.
+        // The list screen itself, so a row made in delete mode (scrolled into view) updates the
+        // delete bar too.
         Singleton<UIDemo_DubbingListMode>.Instance.dubbingListView.GetDeleteState();
     }
 

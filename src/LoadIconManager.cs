@@ -7,12 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
 
-    /// <summary>
-    /// The target of the load that has just ended; each load sets it when its request ends.
-    /// </summary>
-    private Image image;                                               
-    private Image frameImage;                                          
-
 	
     public LoadIconManager() { }
 
@@ -28,7 +22,7 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
         {
             // When a custom action is supplied, it replaces WWWCallBack entirely, so image and
             // frame are not updated.
-            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(url, www => { image = img; frameImage = frameImg; WWWCallBack(www); }));
+            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(url, www => WWWCallBack(www, img, frameImg)));
         }
         else
         {
@@ -98,7 +92,7 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
         DebugLogManager.DebugInfo("封面图片路径=" +localpath);
         if (action == null)
         {
-            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(localpath, www => { image = img; frameImage = frameImg; WWWCallBack(www); }));
+            StartCoroutine(SingletonMonoBehaviour<WWWManager>.Instance.FastWWW(localpath, www => WWWCallBack(www, img, frameImg)));
         }
         else
         {
@@ -109,7 +103,9 @@ public class LoadIconManager : SingletonMonoBehaviour<LoadIconManager> {
 
     /// <summary> 绘本图片加载回调行为 </summary>
     /// <param name="www">  WWW请求成功的图片</param>
-    private void WWWCallBack(WWW www)
+    /// <param name="image">  这次加载的绘本图片 </param>
+    /// <param name="frameImage"> 框框 </param>
+    private void WWWCallBack(WWW www, Image image, Image frameImage)
     {
         // A cover that failed to load leaves the image as it was.
         if (!string.IsNullOrEmpty(www.error))

@@ -252,7 +252,7 @@ public class UIDemo_DubbingList : MonoBehaviour {
             DubbingItemInfo dubbingItemInfo = obj.GetComponent<DubbingItemInfo>();
             if (dubbingItemInfo != null)
             {
-                dubbingItemInfo.SetEdit(isEdit, this);
+                dubbingItemInfo.SetEdit(isEdit);
             }
         }
     }
