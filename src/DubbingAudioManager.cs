@@ -118,9 +118,7 @@ public class DubbingAudioManager : MonoBehaviour
 
     void OnClickWXFriend(string url)
     {
-        int num = 0;
         // Share type 3 is passed here; OnClickWXCricle passes 1.
-        num = 3;
-        SingletonMonoBehaviour<OpenSDKController>.Instance.DubbingShare(num, url, "星光树动画配音分享", "这是我的星光树直营校亲子配音大赛参赛作品,都来为我加油吧！", "http://media.starlight.example/video/8/cover_small.jpg");
+        SingletonMonoBehaviour<OpenSDKController>.Instance.DubbingShare(3, url, "星光树动画配音分享", "这是我的星光树直营校亲子配音大赛参赛作品,都来为我加油吧！", "http://media.starlight.example/video/8/cover_small.jpg");
     }   
 }

@@ -244,8 +244,7 @@ public class UIDemo_PlayVideo : MonoBehaviour
         JObject json = (JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(str);//转换数据
         // Any nonzero errorcode leaves the title, description and URL unchanged, and the video is
         // not started.
-        int a = json["errorcode"].Value<int>();
-        if (a == 0)
+        if (json["errorcode"].Value<int>() == 0)
         {
             name.text = json["data"]["video_name_cn"].Value<string>();
             DubbingName.text = name.text;
@@ -309,8 +308,7 @@ public class UIDemo_PlayVideo : MonoBehaviour
         }
         Debug.Log("准备配音视频列表数据=" + str);
         JObject json = (JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(str);//转换数据
-        int a = json["errorcode"].Value<int>();
-        if (a == 0)
+        if (json["errorcode"].Value<int>() == 0)
         {
             CurDubbingJArray = json["data"].Value<JArray>();
             ShowDubbingContent(CurDubbingJArray);
@@ -339,8 +337,7 @@ public class UIDemo_PlayVideo : MonoBehaviour
     {
         Debug.Log("排名数据=：" + s);
         JObject json = (JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(s);//转换数据
-        int a = json["errorcode"].Value<int>();
-        if (a == 0)
+        if (json["errorcode"].Value<int>() == 0)
         {
             
         }
@@ -378,17 +375,15 @@ public class UIDemo_PlayVideo : MonoBehaviour
     //分享微信朋友圈
     private void OnClickWXCricle(string url)
     {
-        int a = 0;
-        a = 1;//分享至朋友圈
-        SingletonMonoBehaviour<OpenSDKController>.Instance.DubbingShare(a, url, "星语动画配音分享", "这是我的星语直营校亲子配音大赛参赛作品,都来为我加油吧！","http://media.example/video/8/cover_small.jpg");
+        //分享至朋友圈
+        SingletonMonoBehaviour<OpenSDKController>.Instance.DubbingShare(1, url, "星语动画配音分享", "这是我的星语直营校亲子配音大赛参赛作品,都来为我加油吧！","http://media.example/video/8/cover_small.jpg");
     }
 
     //分享微信朋友
     private void OnClickWXFriend(string url)
     {
-        int a = 0;
-        a = 3;//分享至好友
-        SingletonMonoBehaviour<OpenSDKController>.Instance.DubbingShare(a, url, "星语动画配音分享", "这是我的星语直营校亲子配音大赛参赛作品,都来为我加油吧！", "http://media.example/video/8/cover_small.jpg");      
+        //分享至好友
+        SingletonMonoBehaviour<OpenSDKController>.Instance.DubbingShare(3, url, "星语动画配音分享", "这是我的星语直营校亲子配音大赛参赛作品,都来为我加油吧！", "http://media.example/video/8/cover_small.jpg");      
     }
 
     private void OnClickShareFriend()
@@ -415,8 +410,7 @@ public class UIDemo_PlayVideo : MonoBehaviour
     {
         Debug.Log("ZIP上传信息=" + str);
         JObject json = (JObject)Newtonsoft.Json.JsonConvert.DeserializeObject(str);//转换数据
-        int a = json["errorcode"].Value<int>();
-        if (a == 0)
+        if (json["errorcode"].Value<int>() == 0)
         {
             // ShareNum is only set by the two share buttons, so any other value shares nothing.
             string url = json["data"].Value<string>();
@@ -664,9 +658,8 @@ public class UIDemo_PlayVideo : MonoBehaviour
 
     public void PlayVideo(string url)
     {
-        string finalPath = url;
-        DebugLogManager.DebugInfo("video finalPath = " + finalPath);
-        vPlayer.url = finalPath;//播放的视频
+        DebugLogManager.DebugInfo("video finalPath = " + url);
+        vPlayer.url = url;//播放的视频
         UIDemoVideoInfo.PlayVideoStartState();
         vPlayer.Play();
     }
