@@ -94,9 +94,9 @@ public class DubbingAudioManager : MonoBehaviour
     {
         // Reads the zip back through WWW with the local-file prefix to get its bytes for upload.
         string ZIPPATH = GlobalVars.LOCAL_FILE_STARTWITH + FileManager.DubbingAudioZIPPath + "/" + Singleton<UIDemo_Model>.Instance.CurVideoId + ".zip";
-        WWW bytes = new WWW(ZIPPATH);
-        yield return bytes;
-        SingletonMonoBehaviour<NetManager>.Instance.getPlayVideoToServer(Singleton<UIDemo_Model>.Instance.CurVideoId, bytes.bytes,ZIPSaveCallBack);
+        WWW www = new WWW(ZIPPATH);
+        yield return www;
+        SingletonMonoBehaviour<NetManager>.Instance.getPlayVideoToServer(Singleton<UIDemo_Model>.Instance.CurVideoId, www.bytes,ZIPSaveCallBack);
     }
 
     private void ZIPSaveCallBack(string str)

@@ -207,14 +207,14 @@ public class UIDemo_Register : MonoBehaviour
         //获取unity里面正在运行的Activity   
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         //调用插件类型，并指定正在运行的Activity   
-        AndroidJavaClass m = new AndroidJavaClass("com.lordano.edu.AvatarActivity");
+        AndroidJavaClass avatarActivity = new AndroidJavaClass("com.lordano.edu.AvatarActivity");
         //实例插件里面的Activity   
-        AndroidJavaObject jj = new AndroidJavaObject("android.content.Intent", jo, m);
-        jj.Call<AndroidJavaObject>("putExtra", "type", picorcam);
-        jj.Call<AndroidJavaObject>("putExtra", "UnityPersistentDataPath", Application.persistentDataPath);
-        jj.Call<AndroidJavaObject>("putExtra", "isCutPicture", false);
+        AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent", jo, avatarActivity);
+        intent.Call<AndroidJavaObject>("putExtra", "type", picorcam);
+        intent.Call<AndroidJavaObject>("putExtra", "UnityPersistentDataPath", Application.persistentDataPath);
+        intent.Call<AndroidJavaObject>("putExtra", "isCutPicture", false);
         //开始运行，开始截图   
-        jo.Call("startActivity", jj);
+        jo.Call("startActivity", intent);
     }
 
     /// <summary>
