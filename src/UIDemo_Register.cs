@@ -473,7 +473,7 @@ public class UIDemo_Register : MonoBehaviour
         CityContentRect.sizeDelta = new Vector2(CityContentRect.sizeDelta.x, CityDataJArray.Count * 50);
         for (int i = 0; i < CityDataJArray.Count; i++)
         {
-            GameObject prefab = (GameObject)Instantiate(TextPrefab);
+            GameObject prefab = Instantiate(TextPrefab);
             // Setting parent directly keeps world position, so local position and scale are reset
             // after it.
             prefab.transform.parent = CityContent.transform;
@@ -496,7 +496,7 @@ public class UIDemo_Register : MonoBehaviour
         SchoolContentRect.sizeDelta = new Vector2(SchoolContentRect.sizeDelta.x, schoolJArray.Count * 50);
         for (int i = 0; i < schoolJArray.Count; i++)
         {
-            GameObject prefab = (GameObject)Instantiate(TextPrefab);
+            GameObject prefab = Instantiate(TextPrefab);
             prefab.transform.parent = SchoolContent.transform;
             prefab.transform.localPosition = Vector3.zero;
             prefab.transform.localScale = Vector3.one;
