@@ -216,7 +216,7 @@ public class DubbingListDetailsView : MonoBehaviour
     void OnClickReturn()
     {
         AudioManager.Instance.StopAudio();
-        PanelManager.Instance.DeletePanel((int)UIPanelType.DubbingListDetailsPanel);
+        PanelManager.Instance.DeletePanel(UIPanelType.DubbingListDetailsPanel);
     }
 
     /// <summary>

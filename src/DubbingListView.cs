@@ -76,7 +76,7 @@ public class DubbingListView : MonoBehaviour
     /// </summary>
     void OnClickReturn()
     {
-        PanelManager.Instance.DeletePanel((int)UIPanelType.DubbingListPanel);
+        PanelManager.Instance.DeletePanel(UIPanelType.DubbingListPanel);
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ public class DubbingManager : Singleton<DubbingManager>
         if (!IsInit || recordView == null)
         {
             PanelManager.Instance.OpenPanel(UIPanelType.RecordingPanel);
-            recordView = ResManager.GetInstance().GetCompentForID<RecordingView>((int)UIPanelType.RecordingPanel);
+            recordView = ResManager.GetInstance().GetCompentForID<RecordingView>(UIPanelType.RecordingPanel);
             recordView.Init();
             recordView.callback = (command) =>
             {
