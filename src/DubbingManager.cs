@@ -100,10 +100,10 @@ public class DubbingManager : Singleton<DubbingManager>
         float time;
         // The position is read before Microphone.End. It is a sample count, e.g. 132300 / 44100 =
         // 3 seconds; when not recording, time is taken as 30.
-        int tempSec = Microphone.GetPosition(null);
+        int recordedSamples = Microphone.GetPosition(null);
         if (Microphone.IsRecording(null))
         {
-            time = tempSec / (float)frequency;
+            time = recordedSamples / (float)frequency;
         }
         else
         {
@@ -111,11 +111,11 @@ public class DubbingManager : Singleton<DubbingManager>
         }
         Microphone.End(Microphone.devices[0]);
         // Only the recorded part of the 100-second buffer is kept.
-        if (tempSec > 0)
+        if (recordedSamples > 0)
         {
-            float[] samples = new float[tempSec * clip.channels];
+            float[] samples = new float[recordedSamples * clip.channels];
             clip.GetData(samples, 0);
-            clip = AudioClip.Create(clip.name, tempSec, clip.channels, clip.frequency, false);
+            clip = AudioClip.Create(clip.name, recordedSamples, clip.channels, clip.frequency, false);
             clip.SetData(samples, 0);
         }
         // A short recording is only logged; it is still saved and played.
@@ -147,10 +147,10 @@ public class DubbingManager : Singleton<DubbingManager>
     void SaveMp3()
     {
         byte[] buffer = ReaderUtils.ConvertAudioClipToMp3(clip);
-        int num = ARPagesController.Instance.currPageIndex;
+        int pageIndex = ARPagesController.Instance.currPageIndex;
         // The path is RecordPath/<bookID>/<page>.mp3, e.g. book "b1", page 4 gives "b1/4.mp3".
         // DeleteMp3 builds the same path, so the two formats must stay identical.
-        string filePath = Path.Combine(FileManager.RecordPath, string.Format("{0}/{1}.mp3", GlobalVars.currReadBook.bookID, num));
+        string filePath = Path.Combine(FileManager.RecordPath, string.Format("{0}/{1}.mp3", GlobalVars.currReadBook.bookID, pageIndex));
         FileManager.SaveFile(filePath, buffer);
 
         // The local file is always written; uploading happens only when the network is available.
@@ -160,16 +160,16 @@ public class DubbingManager : Singleton<DubbingManager>
 
     void DeleteMp3()
     {
-        int num = ARPagesController.Instance.currPageIndex;
-        string filePath = Path.Combine(FileManager.RecordPath, string.Format("{0}/{1}.mp3", GlobalVars.currReadBook.bookID, num));
+        int pageIndex = ARPagesController.Instance.currPageIndex;
+        string filePath = Path.Combine(FileManager.RecordPath, string.Format("{0}/{1}.mp3", GlobalVars.currReadBook.bookID, pageIndex));
         FileManager.DeleteFile(filePath);
     }
 
     void Upload(byte[] bytes)
     {
         DebugLogManager.DebugInfo("UploadFile Start data length = " + bytes.Length);
-        int num = ARPagesController.Instance.currPageIndex;
-        WWWManager.Instance.UploadFile(GlobalVars.UPLOAD_AUDIO_URL, bytes, new NameValueCollection { { "book_id", GlobalVars.currReadBook.bookID }, { "page_no", num.ToString() } }, delegate (WWWResponse response)
+        int pageIndex = ARPagesController.Instance.currPageIndex;
+        WWWManager.Instance.UploadFile(GlobalVars.UPLOAD_AUDIO_URL, bytes, new NameValueCollection { { "book_id", GlobalVars.currReadBook.bookID }, { "page_no", pageIndex.ToString() } }, delegate (WWWResponse response)
         {
             if (string.IsNullOrEmpty(response.ErrorText))
             {
@@ -179,7 +179,7 @@ public class DubbingManager : Singleton<DubbingManager>
                 JObject data = SingletonMonoBehaviour<MethodManager>.Instance.ToJObject(str);
                 if (data != null)
                 {
-                    OnSaveSuccess(num);
+                    OnSaveSuccess(pageIndex);
                     shareURL = data["info"].Value<string>();
                 }
                 DebugLogManager.DebugInfo("UploadFile result= " + str + " shareURL="+ shareURL);
@@ -194,12 +194,12 @@ public class DubbingManager : Singleton<DubbingManager>
     /// <summary>
     /// 保存成功
     /// </summary>
-    void OnSaveSuccess(int num)
+    void OnSaveSuccess(int pageIndex)
     {
-        PageNumModel.Instance.AddDataRecordCompleteDic(num);
+        PageNumModel.Instance.AddDataRecordCompleteDic(pageIndex);
         // The uploaded page is recorded at 100, even if the reader has turned the page since. The
         // share option appears only once ReadAllRecordEnd reports every page recorded.
-        GlobalVars.currReadBook.UpdateRecordProgress(num, 100);
+        GlobalVars.currReadBook.UpdateRecordProgress(pageIndex, 100);
 
         if (GlobalVars.currReadBook.ReadAllRecordEnd())
         {

@@ -58,9 +58,9 @@ public class DubbingModel : Singleton<DubbingModel>
         // Integer average of the page scores, truncated: 80 and 85 give 165 / 2 = 82. An empty
         // list returns 0, which avoids dividing by zero.
         int score = 0;
-        foreach (var num in ScoreList)
+        foreach (var entry in ScoreList)
         {
-            score += num.Value;
+            score += entry.Value;
         }
         if (ScoreList.Count > 0)
         {

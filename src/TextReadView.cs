@@ -86,10 +86,10 @@ public class TextReadView : MonoBehaviour
 
     public void PlayAudioDeal()
     {
-        int g_count = mUILoopGrid.transform.childCount;
-        for (int aa = 0; aa < g_count; aa++)
+        int childCount = mUILoopGrid.transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
-            TextReadItemInfo info = mUILoopGrid.transform.GetChild(aa).GetComponent<TextReadItemInfo>();
+            TextReadItemInfo info = mUILoopGrid.transform.GetChild(i).GetComponent<TextReadItemInfo>();
             info.StateInit();
             info.InitProcess();
         }
@@ -97,10 +97,10 @@ public class TextReadView : MonoBehaviour
 
     public void PlayState()
     {
-        int g_count = mUILoopGrid.transform.childCount;
-        for (int aa = 0; aa < g_count; aa++)
+        int childCount = mUILoopGrid.transform.childCount;
+        for (int i = 0; i < childCount; i++)
         {
-            TextReadItemInfo info = mUILoopGrid.transform.GetChild(aa).GetComponent<TextReadItemInfo>();
+            TextReadItemInfo info = mUILoopGrid.transform.GetChild(i).GetComponent<TextReadItemInfo>();
                 info.InitProcess();
                 info.OrderPlay(AudioIndex);
         }

@@ -142,10 +142,10 @@ public class VersionChecker : SingletonMonoBehaviour<VersionChecker>
                 int FLAG_GRANT_READ_URI_PERMISSION = intentClass.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION");
                 // setFlags replaces all flags, so this path carries only the read grant.
                 intentObject.Call<AndroidJavaObject>("setFlags", FLAG_GRANT_READ_URI_PERMISSION);
-                AndroidJavaObject cR = unityActivity.Call<AndroidJavaObject>("getApplicationContext");
+                AndroidJavaObject appContext = unityActivity.Call<AndroidJavaObject>("getApplicationContext");
                 // The authority must match the provider declared in the manifest: the application
                 // id plus ".fileprovider".
-                contentUri = fileProvider.CallStatic<AndroidJavaObject>("getUriForFile", cR, Application.identifier + ".fileprovider", fileObject);
+                contentUri = fileProvider.CallStatic<AndroidJavaObject>("getUriForFile", appContext, Application.identifier + ".fileprovider", fileObject);
 
 
             }
