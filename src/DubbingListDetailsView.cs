@@ -322,14 +322,12 @@ public class DubbingListDetailsView : MonoBehaviour
             ShareCallManager.ShareType = 2;
             ShareCallManager.ShareId = Id;
             //分享
-            int wechatType = 0;
             // DubbingShare receives 3 from this button and 1 from the other share button.
-            wechatType = 3;
             string url = JInfo["link"].Value<string>();
             string title = JInfo["title"].Value<string>();
             string desc = JInfo["desc"].Value<string>();
             string image = JInfo["img"].Value<string>();
-            OpenSDKController.Instance.DubbingShare(wechatType, url, title, desc, image);
+            OpenSDKController.Instance.DubbingShare(3, url, title, desc, image);
         }
     }
 
