@@ -67,7 +67,7 @@ public class TimerObjManager : SingletonMonoBehaviour<TimerObjManager>
             mTokenRefreshStart = Time.time;
 
             // After the first refresh the interval is fixed at 600 seconds.
-            GlobalVars.TOKEN_TIMEOUT = 10 * 60;
+            GlobalVars.TOKEN_TIMEOUT = 10 * GlobalVars.NUM_SIXTY;
             string refreshToken = PlayerPrefs.GetString("refresh_token");
             NetManager.Instance.RefreshToken(refreshToken,
             (string jsonStr) =>
