@@ -97,7 +97,7 @@ public class HealthyTimeView : MonoBehaviour {
         }
         else {
             SingletonMonoBehaviour<MethodManager>.Instance.MainCameraState(true, false);
-            Singleton<PanelManager>.Instance.ClosePanel(20);
+            Singleton<PanelManager>.Instance.ClosePanel(PanelPath.READ_HEALTH_TIPS);
             InitTime();
         }
     }
@@ -161,7 +161,7 @@ public class HealthyTimeView : MonoBehaviour {
             {
                 SingletonMonoBehaviour<MethodManager>.Instance.MainCameraState(true, false);
             }
-            Singleton<PanelManager>.Instance.ClosePanel(20);
+            Singleton<PanelManager>.Instance.ClosePanel(PanelPath.READ_HEALTH_TIPS);
         }
         else {
             SingletonMonoBehaviour<MethodManager>.Instance.OpenErrorInfo("结果错误，请重新输入！");
