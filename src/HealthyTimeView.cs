@@ -111,10 +111,8 @@ public class HealthyTimeView : MonoBehaviour {
         }
     }
     int RandomNum() {
-        int i;
         // The integer Range excludes its upper bound, so each factor is 0–9.
-        i = UnityEngine.Random.Range(0, 10);
-        return i;
+        return UnityEngine.Random.Range(0, 10);
     }
     void GetRandomNum() {
         for (int i = 0; i < 2; i++)
