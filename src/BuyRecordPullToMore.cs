@@ -153,29 +153,29 @@ public class BuyRecordPullToMore : MonoBehaviour
         {
             return;
         }
-        LoopListViewItem2 lastItemScript = mLoopListView.GetShownItemByItemIndex(DataSourceMgr.Get.TotalItemCount);
-        if (lastItemScript == null)
+        LoopListViewItem2 loadingTipItem = mLoopListView.GetShownItemByItemIndex(DataSourceMgr.Get.TotalItemCount);
+        if (loadingTipItem == null)
         {
             return;
         }
         //最后一个item
-        LoopListViewItem2 item = mLoopListView.GetShownItemByItemIndex(DataSourceMgr.Get.TotalItemCount - 1);
-        if (item == null)
+        LoopListViewItem2 lastDataItem = mLoopListView.GetShownItemByItemIndex(DataSourceMgr.Get.TotalItemCount - 1);
+        if (lastDataItem == null)
         {
             return;
         }
-        // v is the last data row's bottom-left y in the viewport. With an 800 viewport,
-        // WaitRelease is set once v reaches -700.
-        float v = mLoopListView.GetItemCornerPosInViewPort(item, ItemCornerEnum.LeftBottom).y;
+        // pos is the last data row's bottom-left y in the viewport. With an 800 viewport,
+        // WaitRelease is set once pos reaches -700.
+        float pos = mLoopListView.GetItemCornerPosInViewPort(lastDataItem, ItemCornerEnum.LeftBottom).y;
         //顶部到最后一个item距离>100
-        if (v + mLoopListView.ViewPortSize >= mLoadingTipItemHeight)
+        if (pos + mLoopListView.ViewPortSize >= mLoadingTipItemHeight)
         {
             if (mLoadingTipStatus != LoadingTipStatus.None)
             {
                 return;
             }
             mLoadingTipStatus = LoadingTipStatus.WaitRelease;
-            UpdateLoadingTip(lastItemScript);
+            UpdateLoadingTip(loadingTipItem);
         }
         else
         {
@@ -185,7 +185,7 @@ public class BuyRecordPullToMore : MonoBehaviour
                 return;
             }
             mLoadingTipStatus = LoadingTipStatus.None;
-            UpdateLoadingTip(lastItemScript);
+            UpdateLoadingTip(loadingTipItem);
         }
     }
     /// <summary>

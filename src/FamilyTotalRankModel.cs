@@ -26,15 +26,15 @@ public class FamilyTotalRankModel : Singleton<FamilyTotalRankModel>
         for (int i = 0; i < Info.Count; i++)
         {
             if (MsgInfoList.Count > 0) {
-                bool isy = false;
+                bool isListed = false;
                 for (int b = 0; b < MsgInfoList.Count; b++)
                 {
                     if (MsgInfoList[b]["id"].Value<string>() == Info[i]["id"].Value<string>()) {
-                        isy = true;
+                        isListed = true;
                         break;
                     }
                 }
-                if (!isy)
+                if (!isListed)
                 {
                     MsgInfoList.Add(Info[i].Value<JObject>());
                 }

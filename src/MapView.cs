@@ -33,7 +33,7 @@ public class MapView : MonoBehaviour
     private float InitHeigh;
     public float MapHeight; 
     private string iconUrl;
-    private Vector2 InitPlayerPos;
+    private Vector2 InitPlayerSize;
     private JObject jObj;
     private GameObject CompleteEffect;
     private JArray MapLevelInfo;
@@ -65,7 +65,7 @@ public class MapView : MonoBehaviour
         spineTool = transform.Find("SpineObj/SpinePlayer").GetComponent<SpineTool>();
         Singleton<MapModel>.Instance.CurUserSpine = spineTool;
         Singleton<MapModel>.Instance.SpineRect=spineTool.GetComponent<RectTransform>();
-        InitPlayerPos = Singleton<MapModel>.Instance.SpineRect.sizeDelta;
+        InitPlayerSize = Singleton<MapModel>.Instance.SpineRect.sizeDelta;
         OtherSpineObj = transform.Find("OtherSpineObj").gameObject;
         Singleton<MapModel>.Instance.OtherSpineObj = OtherSpineObj;
         Name = spineTool.transform.Find("Text").GetComponent<Text>();
@@ -356,7 +356,7 @@ public class MapView : MonoBehaviour
         //重置主人物父节点
         Singleton<MapModel>.Instance.SpineRect.SetParent(SpineParent);
         Singleton<MapModel>.Instance.SpineRect.anchoredPosition3D = Vector3.zero;
-        Singleton<MapModel>.Instance.SpineRect.sizeDelta = InitPlayerPos;
+        Singleton<MapModel>.Instance.SpineRect.sizeDelta = InitPlayerSize;
         Singleton<MapModel>.Instance.SpineRect.gameObject.SetActive(true);
         Singleton<MapModel>.Instance.InitOtherUserParent();
     }

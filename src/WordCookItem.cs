@@ -57,15 +57,15 @@ public class WordCookItem : MonoBehaviour
         showImage.rectTransform.sizeDelta = ShowWordInitSize;
         if (View.GetWordLength() > 4)
         {
-            // Each letter past four shrinks both images by 10%. A six-letter word gives a = 2, so
-            // each side is 80% of its initial size.
-            int a = View.GetWordLength() - 4;
-            float x = image.rectTransform.sizeDelta.x * (1 - a / 10f);
-            float y = image.rectTransform.sizeDelta.y * (1 - a / 10f);
-            float a1 = showImage.rectTransform.sizeDelta.x * (1 - a / 10f);
-            float a2 = showImage.rectTransform.sizeDelta.y * (1 - a / 10f);
-            image.rectTransform.sizeDelta = new Vector2(x, y);
-            showImage.rectTransform.sizeDelta = new Vector2(a1, a2);
+            // Each letter past four shrinks both images by 10%. A six-letter word gives
+            // extraLetters = 2, so each side is 80% of its initial size.
+            int extraLetters = View.GetWordLength() - 4;
+            float needWidth = image.rectTransform.sizeDelta.x * (1 - extraLetters / 10f);
+            float needHeight = image.rectTransform.sizeDelta.y * (1 - extraLetters / 10f);
+            float showWidth = showImage.rectTransform.sizeDelta.x * (1 - extraLetters / 10f);
+            float showHeight = showImage.rectTransform.sizeDelta.y * (1 - extraLetters / 10f);
+            image.rectTransform.sizeDelta = new Vector2(needWidth, needHeight);
+            showImage.rectTransform.sizeDelta = new Vector2(showWidth, showHeight);
         }
         else
         {
