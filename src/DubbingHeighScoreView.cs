@@ -71,8 +71,8 @@ public class DubbingHeighScoreView : MonoBehaviour
     }
     private void NowScoreEft()
     {
-        // The new score counts up from the old one.
-        CurScore.text = lastScore + "";
+        // A higher new score counts up from the old one; any other shows as it is.
+        CurScore.text = (lastScore < curScore ? lastScore : curScore) + "";
         CurScore.gameObject.SetActive(true);
         IsShowNewScore = true;
     }

@@ -195,6 +195,10 @@ namespace App.Tests
             Run(1);
             Assert.Contains("CurScore \"86\"", Show(view));
             Assert.Contains("Desc \"打败了全国75%的宝宝，立即保存吧\"", Show(view));
+            ResManager.GetInstance().GetCompentForID<DubbingHeighScoreView>(74).SetInfo(90, 70, "40");
+            Run(0.7f);
+            Assert.Contains("CurScore \"70\"", Show(view));
+            Assert.Contains("Desc \"打败了全国40%的宝宝，立即保存吧\"", Show(view));
             Tap(view + "/Close");
             Run(0.1f);
             Assert.Equal(GlobalVars.SCANNER_SCENE, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
